@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public struct AiAttributes_
+{
+	public int NUM;
+
+	public float Time;
+
+	public float Speed;
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public struct AiAttributes__
+{
+	public int NUM;
+
+	public float Time;
+
+	public float Speed;
+}

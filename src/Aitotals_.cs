@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct Aitotals_
+{
+	public int Aitotal;
+
+	public int AitotalTime;
+}

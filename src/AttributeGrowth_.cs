@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct AttributeGrowth_
+{
+	public int Type;
+
+	public float Num;
+}
