@@ -22,6 +22,7 @@ public class Combo : MonoBehaviour
     private int comboNum;
     private int num;
     public int a;
+    public int ComboMoney { get { return a; } }
     private int totalComboNum;
     public Sprite[] tishi;
     public int level;

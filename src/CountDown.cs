@@ -21,6 +21,7 @@ public class CountDown : MonoBehaviour {
     public int timeR;
     public bool a;
     public int b;
+    public int countDownMoney { get { return b; } }
     private int count;
     private bool daojishi = false;
 

@@ -23,6 +23,7 @@ public class DestroyVehicle : MonoBehaviour
     public int timeR;
     public int num;
     public int a;
+    public int destMoney { get { return a; } }
     int count = 0;
     int count1 = 0;
     public GameObject Level_3;

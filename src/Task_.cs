@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct Task_
+{
+	public int ConditionNum;
+
+	public int ComboNum;
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public struct Transfer_
+{
+	public int ID;
+
+	public int NUM;
+
+	public int CollisionNum;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct resurrection_
+{
+	public int ResurrectionNum;
+}

@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.UI: Text, Image (sprite, color, fillAmount), Button (interactable, image)
+// and Scrollbar (value kept within 0..1). Adding one gives the object a RectTransform.
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public sealed class Text : Graphic
+    {
+        public string text { get; set; } = string.Empty;
+    }
+
+    public sealed class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public sealed class Button : Selectable
+    {
+        /// <summary>The Image on the button's own object.</summary>
+        public Image image { get { return GetComponent<Image>(); } }
+    }
+
+    public sealed class Scrollbar : Selectable
+    {
+        float current;
+
+        public float value
+        {
+            get { return current; }
+            set { current = value < 0f ? 0f : value > 1f ? 1f : value; }
+        }
+    }
+}
