@@ -285,9 +285,9 @@ public class Data : MonoBehaviour
             {
                 string UpdateString = PlayerPrefs.GetString("GarageList");
 
-                // Starts one entry before the stored count, so the last stored id can be appended
-                // again; with 3 stored and 5 ids it appends carID[2], carID[3] and carID[4].
-                for (int i = UpdateData.Length - 1; i < carID.Length; i++)
+                // Starts at the stored count, so only the new ids are appended; with 3 stored and 5
+                // ids it appends carID[3] and carID[4].
+                for (int i = UpdateData.Length; i < carID.Length; i++)
                 {
                     UpdateString = UpdateString + "," + carID[i] + ":false";
                 }
@@ -372,7 +372,7 @@ public class Data : MonoBehaviour
             {
                 string UpdateString = PlayerPrefs.GetString("UpgradeList");
 
-                for (int i = UpdateData.Length - 1; i < carID.Length; i++)
+                for (int i = UpdateData.Length; i < carID.Length; i++)
                 {
                     UpdateString = UpdateString + "," + carID[i] + ":false";
                 }
@@ -504,7 +504,7 @@ public class Data : MonoBehaviour
             {
                 string UpdateString = PlayerPrefs.GetString("LevelList");
 
-                for (int i = UpdateData.Length - 1; i < levelID.Length; i++)
+                for (int i = UpdateData.Length; i < levelID.Length; i++)
                 {
                     UpdateString = UpdateString + "," + levelID[i] + ":false:0";
                 }
