@@ -19,6 +19,7 @@ namespace Host
         public static void Start()
         {
             Engine.Reset();
+            Scenes.Register();
             SceneManager.LoadScene("UIScene");
             Engine.Frame();
         }

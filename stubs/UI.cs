@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI: Text, Image (sprite, color, fillAmount), Button (interactable, image)
-// and Scrollbar (value kept within 0..1). Adding one gives the object a RectTransform.
+// Stand-in for UnityEngine.UI: Text, Image (sprite, color, fillAmount within 0..1), Button
+// (interactable, image) and Scrollbar (value within 0..1). Adding one gives the object a RectTransform.
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -21,7 +21,13 @@ namespace UnityEngine.UI
     {
         public Sprite sprite { get; set; }
 
-        public float fillAmount { get; set; } = 1f;
+        float fill = 1f;
+
+        public float fillAmount
+        {
+            get { return fill; }
+            set { fill = value < 0f ? 0f : value > 1f ? 1f : value; }
+        }
     }
 
     public sealed class Button : Selectable

@@ -1,0 +1,209 @@
+// UIScene: the first scene. It holds the Canvas that UIManager keeps through every scene load (logo,
+// loading screen, main menu, level list, settings, HUD, end screens, ad offers) with the scripts on it,
+// and the SDK object. Only the objects, names and inspector values that the scripts look up.
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    static class UIScene
+    {
+        public static void Build()
+        {
+            GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+            RectTransform rect = (RectTransform)canvas.transform;
+            rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+            rect.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            Transform c = canvas.transform;
+
+            canvas.AddComponent<Data>();
+            canvas.AddComponent<Read>();
+            canvas.AddComponent<ReadLevel>();
+            canvas.AddComponent<Buff>();
+            canvas.AddComponent<GetVehicle>();
+            canvas.AddComponent<AudioSource>();
+            AudioHolder audio = canvas.AddComponent<AudioHolder>();
+            foreach (var f in typeof(AudioHolder).GetFields())
+                if (f.FieldType == typeof(AudioClip)) f.SetValue(audio, Sound(f.Name.Replace("Clip", "")));
+            canvas.AddComponent<GameHolder>();
+            ComboEffects combo = canvas.AddComponent<ComboEffects>();
+            combo.obj = Art("ComboDigit", 10);
+
+            Logo(c);
+            Loading(c);
+            Menu(c);
+            Settings(c);
+            LevelList(c);
+            Hud(c);
+            EndScreens(c);
+            Overlays(c);
+
+            UIManager ui = canvas.AddComponent<UIManager>();
+            ui.logoTime = 1;
+            ui.scoreText = c.Find("Challenge Interface/Fraction2").GetComponent<Text>();
+            ui.currentPrefabs = new[] { Art("LevelCard"), Art("LevelCardCurrent") };
+            ui.healthPrefabs = new GameObject[5];
+            for (int i = 0; i < 5; i++) ui.healthPrefabs[i] = Pip("HealthPip" + (i + 1));
+            ui.levelPrefabs = new[] { LevelCard() };
+            ui.highlightLevel = Prefab("Highlight", true);
+            ui.highlightLevel.Add<Image>().sprite = Art("Highlight");
+            canvas.AddComponent<ButtonAd>();
+
+            Localization localization = canvas.AddComponent<Localization>();
+            localization.uiText = Labels.ToArray();
+            Labels.Clear();
+
+            GameObject sdk = new GameObject("SDK");
+            sdk.AddComponent<SDKobj>();
+            sdk.AddComponent<UFacebookAds>();
+            sdk.AddComponent<UAdmobAds>();
+            sdk.AddComponent<AdmobInterstitial>();
+            sdk.AddComponent<UmengManager>();
+        }
+
+        static void Logo(Transform c)
+        {
+            Img(c, "LogoBG", "LogoBackground");
+            Img(c, "LogoLoading", "LoadingBackground");
+            Img(c, "LogoLoading/CCLogo", "Logo");
+        }
+
+        static void Loading(Transform c)
+        {
+            Img(c, "Loading", "LoadingBackground");
+            Img(c, "Loading/PlayerCar", "PlayerCar").transform.position = new Vector3(0, 200, 0);
+            Img(c, "Loading/CopsCar", "CopsCar").transform.position = new Vector3(0, 120, 0);
+            Img(c, "Loading/Image", "LoadingFrame");
+            Img(c, "Loading/Image/Image (1)", "LoadingBar").fillAmount = 0;
+            Label(c, "Loading/Image/Image (1)/LoadingBarV");
+            Label(c, "Loading/Image/Image (1)/LoadingText", "Loading");
+        }
+
+        static void Menu(Transform c)
+        {
+            UI(c, "Main", false).Add<Animator>();
+            Img(c, "Main/Money", "MoneyBag");
+            for (int i = 1; i <= 6; i++) Label(c, "Main/Money/MoneyText" + i).transform.localPosition = new Vector3(-20 * i, -2, 0);
+            Transform part = UI(c, "Main/MainPart").transform;
+            part.gameObject.Add<Animator>();
+            Btn(part, "Challenge");
+            Label(part, "Challenge/Text", "Endless", 0);
+            Img(part, "Challenge/Flashlight");
+            Btn(part, "Shaoguan");
+            Label(part, "Shaoguan/Text", "Levels", 1);
+            Img(part, "Shaoguan/Flashlight");
+            MainLongButton lights = part.gameObject.Add<MainLongButton>();
+            lights.bg = Art("Flashlight", 3);
+            lights.time = 0.2f;
+            Btn(part, "Garage");
+            Label(part, "Garage/Text", "Garage", 2);
+            Btn(part, "Setting");
+            Btn(part, "Rank");
+            Btn(part, "Joystick").interactable = false;
+            Btn(part, "Joystick (1)");
+            foreach (string icon in new[] { "Sound Icon", "Music Icon", "Vibrate Icon" })
+            {
+                Btn(part, icon);
+                Btn(part, icon + "_close", false);
+            }
+        }
+
+        static void Settings(Transform c)
+        {
+            Img(c, "Setting", "SettingPanel", false);
+            Label(c, "Setting/Title", "Settings", 3);
+            Label(c, "Setting/Sound", "Sound", 5);
+            Label(c, "Setting/Music", "Music", 6);
+            Label(c, "Setting/Vibrate", "Vibration", 7);
+            Label(c, "Setting/Language", "Language", 8);
+            Label(c, "Setting/Controls", "Controls", 9);
+            string[] names = { "中文", "English", "한국어", "日本語", "Français", "Deutsch", "Русский", "Español", "Italiano" };
+            for (int i = 1; i <= 9; i++) Label(c, "Setting/Background/One" + i + "/Text", names[i - 1]).transform.parent.gameObject.Add<Button>();
+        }
+
+        static void LevelList(Transform c)
+        {
+            Img(c, "Level", "LevelPanel", false);
+            UI(c, "Level/Level View/Viewport/Content");
+            UI(c, "Level/Slide/Scrollbar Vertical").Add<Scrollbar>();
+            Img(c, "Level/Money", "MoneyBag");
+            Label(c, "Level/Money/MoneyText");
+            Img(c, "Level/BG", "Shade", false);
+            Img(c, "Level/LevelNote", "LevelNote", false).gameObject.Add<Animator>();
+            Label(c, "Level/LevelNote/Text");
+            Label(c, "Level/LevelNote/Text (1)");
+            Label(c, "Level/LevelNote/Text (1)/Text (1)");
+            Btn(c, "Level/LevelNote/Button").gameObject.Add<LevelButton>();
+        }
+
+        /// <summary>The level card that UIManager.InitLevel copies: its button is the child "One".</summary>
+        static GameObject LevelCard()
+        {
+            GameObject card = Prefab("Level", true);
+            GameObject one = UI(card.transform, "One");
+            one.Add<Image>().sprite = Art("LevelCard");
+            one.Add<Button>();
+            one.Add<LevelButton>();
+            Label(card.transform, "One/Text");
+            return card;
+        }
+
+        static GameObject Pip(string name)
+        {
+            GameObject pip = Prefab(name, true);
+            pip.Add<Image>().sprite = Art(name);
+            return pip;
+        }
+
+        static void Hud(Transform c)
+        {
+            UI(c, "Challenge Interface", false);
+            Label(c, "Challenge Interface/Fraction2", "0", -1, false);
+            for (int i = 1; i <= 5; i++) UI(c, "Challenge Interface/HealthPart/Health-" + i);
+            Img(c, "Challenge Interface/Combo", "ComboPanel", false).gameObject.Add<Animator>();
+            Img(c, "Challenge Interface/Combo/Image (2)", "ComboLabel");
+            Img(c, "Challenge Interface/Combo/Image (3)");
+            Img(c, "Challenge Interface/Combo/Image (4)", null, false);
+            Img(c, "Challenge Interface/LowHealth", "LowHealth", false).gameObject.Add<LowHealth>();
+            UI(c, "Challenge Interface/Record").Add<Animator>();
+        }
+
+        static void EndScreens(Transform c)
+        {
+            Img(c, "Revive", "RevivePanel", false);
+            Label(c, "Revive/Title", "Revive", 12);
+            Label(c, "Revive/Tap", "Tap to skip", 13, false);
+            Btn(c, "Revive/Button");
+            Label(c, "Revive/Button/Hint");
+            Img(c, "Revive/TimeFill", "ReviveRing");
+
+            Img(c, "End Interface", "EndPanel", false);
+            Label(c, "End Interface/Fraction1");
+            Label(c, "End Interface/Fraction2");
+            Img(c, "End Interface/Share Image");
+            Label(c, "End Interface/Triple/Text");
+            Btn(c, "End Interface/Triple/Button");
+            Label(c, "End Interface/Triple/Button/Text", "Triple coins", 32);
+            Img(c, "End Interface/BG", "Shade", false);
+            Img(c, "End Interface/Banknote", "Banknote", false).gameObject.Add<Animator>();
+        }
+
+        static void Overlays(Transform c)
+        {
+            Img(c, "LoadingBG", "LoadingBackground", false);
+            Img(c, "LoadingBG/CopsCar", "CopsCar").gameObject.Add<LoadingPage>();
+            Img(c, "LoadingRing", "LoadingRing", false);
+            Img(c, "WatchFail", "WatchFail", false);
+            Label(c, "WatchFail/Text", "The ad could not be shown", 35);
+            Button bag = Btn(c, "Bag", false);
+            bag.image.sprite = Art("Bag");
+            bag.gameObject.Add<Animator>();
+            Img(c, "Bag/Double", "Double");
+            Label(c, "Bag/Time", "", -1, false);
+            Img(c, "Bags", "Bag", false);
+            Label(c, "Bags/Time");
+            Img(c, "Joystick", "JoystickBase", false).gameObject.Add<Joystick>().joystickCircle = Img(c, "Joystick/Circle", "JoystickKnob").gameObject;
+        }
+    }
+}
