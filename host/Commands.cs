@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -94,17 +95,25 @@ namespace Host
             return words;
         }
 
-        /// <summary>The object at Root/Child/..., inactive ones too.</summary>
+        /// <summary>The object at Root/Child/..., inactive ones too; "Name[2]" is the third of the
+        /// siblings with that name.</summary>
         public static GameObject Resolve(string path)
         {
-            string[] parts = path.Split('/');
-            foreach (GameObject root in Engine.Roots)
+            List<GameObject> level = new List<GameObject>(Engine.Roots);
+            GameObject found = null;
+            foreach (string part in path.Split('/'))
             {
-                if (root.name != parts[0]) continue;
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-                if (t != null) return t.gameObject;
+                string name = part;
+                int index = 0;
+                int open = part.LastIndexOf('[');
+                if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+                    name = part.Substring(0, open);
+                found = level.FindAll(go => go.name == name).ElementAtOrDefault(index);
+                if (found == null) return null;
+                level.Clear();
+                for (int i = 0; i < found.transform.childCount; i++) level.Add(found.transform.GetChild(i).gameObject);
             }
-            return null;
+            return found;
         }
 
         static GameObject Require(string path)

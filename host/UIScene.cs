@@ -38,6 +38,8 @@ namespace Host
             Hud(c);
             EndScreens(c);
             Overlays(c);
+            Opens(c.Find("Main/MainPart/Shaoguan"), c.Find("Level"));
+            Opens(c.Find("Main/MainPart/Setting"), c.Find("Setting"));
 
             UIManager ui = canvas.AddComponent<UIManager>();
             ui.logoTime = 1;
@@ -118,6 +120,7 @@ namespace Host
             Label(c, "Setting/Vibrate", "Vibration", 7);
             Label(c, "Setting/Language", "Language", 8);
             Label(c, "Setting/Controls", "Controls", 9);
+            Closes(Btn(c, "Setting/Close").transform, c.Find("Setting"));
             string[] names = { "中文", "English", "한국어", "日本語", "Français", "Deutsch", "Русский", "Español", "Italiano" };
             for (int i = 1; i <= 9; i++) Label(c, "Setting/Background/One" + i + "/Text", names[i - 1]).transform.parent.gameObject.Add<Button>();
         }
@@ -135,6 +138,22 @@ namespace Host
             Label(c, "Level/LevelNote/Text (1)");
             Label(c, "Level/LevelNote/Text (1)/Text (1)");
             Btn(c, "Level/LevelNote/Button").gameObject.Add<LevelButton>();
+            Closes(Btn(c, "Level/LevelNote/Close").transform, c.Find("Level/LevelNote"), c.Find("Level/BG"));
+            Closes(Btn(c, "Level/Close").transform, c.Find("Level"));
+        }
+
+        /// <summary>A ButtonAnimation that shows these panels after its press effect.</summary>
+        static void Opens(Transform button, params Transform[] panels)
+        {
+            button.gameObject.Add<ButtonAnimation>().openUI = System.Array.ConvertAll(panels, p => p.gameObject);
+            button.gameObject.GetComponent<ButtonAnimation>().closeUI = new GameObject[0];
+        }
+
+        /// <summary>A ButtonAnimation that hides these panels after its press effect.</summary>
+        static void Closes(Transform button, params Transform[] panels)
+        {
+            button.gameObject.Add<ButtonAnimation>().closeUI = System.Array.ConvertAll(panels, p => p.gameObject);
+            button.gameObject.GetComponent<ButtonAnimation>().openUI = new GameObject[0];
         }
 
         /// <summary>The level card that UIManager.InitLevel copies: its button is the child "One".</summary>

@@ -218,20 +218,23 @@ public class Data : MonoBehaviour
     }
 
     /// <summary>
-    /// Overwrites the stored language from the system language on every call, so a value saved
-    /// through SetLanguage is never returned here.
+    /// Returns the saved language; while none is saved, the system language decides the default
+    /// and saves it: CH for Chinese, US for any other.
     /// </summary>
     public string GetLanguage()
     {
-        if (Application.systemLanguage == SystemLanguage.ChineseSimplified ||
-            Application.systemLanguage == SystemLanguage.ChineseTraditional ||
-            Application.systemLanguage == SystemLanguage.Chinese)
+        if (!PlayerPrefs.HasKey("Language"))
         {
-            PlayerPrefs.SetString("Language", "CH");
-        }
-        else
-        {
-            PlayerPrefs.SetString("Language", "US");
+            if (Application.systemLanguage == SystemLanguage.ChineseSimplified ||
+                Application.systemLanguage == SystemLanguage.ChineseTraditional ||
+                Application.systemLanguage == SystemLanguage.Chinese)
+            {
+                PlayerPrefs.SetString("Language", "CH");
+            }
+            else
+            {
+                PlayerPrefs.SetString("Language", "US");
+            }
         }
 
         return PlayerPrefs.GetString("Language");
