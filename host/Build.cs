@@ -28,12 +28,12 @@ namespace Host
             return t.gameObject;
         }
 
-        /// <summary>A plain object at a world position under parent (or a root).</summary>
+        /// <summary>A plain object at a position local to parent (or a root at a world position).</summary>
         public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, string tag = null)
         {
             GameObject go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent, false);
-            go.transform.position = new Vector3(x, y, z);
+            go.transform.localPosition = new Vector3(x, y, z);
             if (tag != null) go.tag = tag;
             return go;
         }

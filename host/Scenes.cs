@@ -10,6 +10,7 @@ namespace Host
         public static void Register()
         {
             Build.Reset();
+            Assets.Register();
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 switch (scene.name)

@@ -40,6 +40,9 @@ namespace Host
             Overlays(c);
             Opens(c.Find("Main/MainPart/Shaoguan"), c.Find("Level"));
             Opens(c.Find("Main/MainPart/Setting"), c.Find("Setting"));
+            Closes(c.Find("End Interface/Home"), c.Find("End Interface"));
+            Opens(c.Find("End Interface/Again"), c.Find("Challenge Interface"));
+            c.Find("End Interface/Again").GetComponent<ButtonAnimation>().closeUI = new[] { c.Find("End Interface").gameObject };
 
             UIManager ui = canvas.AddComponent<UIManager>();
             ui.logoTime = 1;
@@ -206,6 +209,26 @@ namespace Host
             Label(c, "End Interface/Triple/Button/Text", "Triple coins", 32);
             Img(c, "End Interface/BG", "Shade", false);
             Img(c, "End Interface/Banknote", "Banknote", false).gameObject.Add<Animator>();
+            Btn(c, "End Interface/Home");
+            Label(c, "End Interface/Home/Text", "Home", 25);
+            Btn(c, "End Interface/Again");
+            Label(c, "End Interface/Again/Text", "Play again", 24);
+
+            Img(c, "Settlement", "SettlementPanel", false);
+            Img(c, "Settlement/Victory", "Victory", false);
+            Label(c, "Settlement/Victory/Title", "Victory", 21);
+            Label(c, "Settlement/Victory/Fraction2");
+            Label(c, "Settlement/Victory/Image (1)/Text");
+            Btn(c, "Settlement/Victory/Image (1)/Button");
+            Label(c, "Settlement/Victory/Image (1)/Button/Text");
+            Img(c, "Settlement/Fail", "Failed", false);
+            Label(c, "Settlement/Fail/Title", "Failed", 22);
+            Btn(c, "Settlement/One more game");
+            Label(c, "Settlement/One more game/Text", "Play again", 24);
+            Btn(c, "Settlement/Next Pass");
+            Label(c, "Settlement/Next Pass/Text", "Next level", 23);
+            Btn(c, "Settlement/Home");
+            Label(c, "Settlement/Home/Text", "Home", 25);
         }
 
         static void Overlays(Transform c)

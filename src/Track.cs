@@ -209,8 +209,10 @@ public class Track : MonoBehaviour
                 else if (false == false) {
 
                 }
-                // Destroy happens at frame end, so the lines after it still run in this step.
+                // Destroy happens at frame end, so the lines after it still run in this step;
+                // disabling the script keeps later physics steps of this frame from wrecking it again.
                 Destroy(gameObject);
+                enabled = false;
                 if (GameHolder.gh.player.activeSelf)
                     UIManager.ui.score += Read.challenge.Challenge[0].CrashScore;
                 if (UnityEngine.SceneManagement.SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_5") && GameHolder.gh.player.activeSelf == true) {

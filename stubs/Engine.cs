@@ -86,7 +86,7 @@ namespace UnityEngine
 
             foreach (MonoBehaviour mb in Behaviours())
             {
-                if (mb.started || !mb.awoken || !Live(mb)) continue;
+                if (mb.started || !mb.awoken || !Running(mb)) continue;
                 mb.started = true;
                 Call(mb, "Start");
             }
@@ -98,11 +98,11 @@ namespace UnityEngine
             for (int steps = 0; fixedTime >= Time.fixedDeltaTime && steps < 20; steps++)
             {
                 fixedTime -= Time.fixedDeltaTime;
-                foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Live(mb)) Call(mb, "FixedUpdate");
+                foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Running(mb)) Call(mb, "FixedUpdate");
             }
             inFixed = false;
 
-            foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Live(mb)) Call(mb, "Update");
+            foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Running(mb)) Call(mb, "Update");
 
             foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
             {
@@ -131,6 +131,8 @@ namespace UnityEngine
         }
 
         static bool Live(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
+
+        static bool Running(MonoBehaviour mb) { return mb.enabled && Live(mb); }
 
         static List<MonoBehaviour> Behaviours()
         {
@@ -220,13 +222,23 @@ namespace UnityEngine
                     mb.awoken = true;
                     Call(mb, "Awake");
                 }
-                if (!mb.enabledCalled && t.gameObject.activeInHierarchy)
+                if (!mb.enabledCalled && mb.enabled && t.gameObject.activeInHierarchy)
                 {
                     mb.enabledCalled = true;
                     Call(mb, "OnEnable");
                 }
             }
             foreach (Transform child in t.children.ToArray()) WakeTree(child);
+        }
+
+        internal static void EnabledChanged(MonoBehaviour mb)
+        {
+            if (mb.enabled) Wake(mb.gameObject);
+            else if (mb.enabledCalled)
+            {
+                mb.enabledCalled = false;
+                Call(mb, "OnDisable");
+            }
         }
 
         /// <summary>OnDisable for the scripts under go that were enabled; their coroutines stop.</summary>
@@ -507,9 +519,15 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
-        /// <summary>A collision between a and b: OnCollisionEnter on both, each told of the other.</summary>
+        /// <summary>A collision between a and b: OnCollisionEnter on both, each told of the other; where
+        /// either one's colliders are all triggers, OnTriggerEnter instead, as in Unity.</summary>
         public static void Hit(GameObject a, GameObject b)
         {
+            if (IsTrigger(a) || IsTrigger(b))
+            {
+                Trigger("OnTriggerEnter", a, b);
+                return;
+            }
             Send(a, "OnCollisionEnter", new Collision(b));
             Send(b, "OnCollisionEnter", new Collision(a));
         }
@@ -521,7 +539,24 @@ namespace UnityEngine
             Send(b, message, ColliderOf(a));
         }
 
-        static Collider ColliderOf(GameObject go) { return go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>(); }
+        static List<Collider> Colliders(GameObject go)
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Component c in go.components)
+                if (c is Collider col && !col.destroyed) list.Add(col);
+            foreach (Transform child in go.transform.children)
+                if (child.gameObject.active) list.AddRange(Colliders(child.gameObject));
+            return list;
+        }
+
+        static bool IsTrigger(GameObject go)
+        {
+            List<Collider> list = Colliders(go);
+            return list.Count > 0 && list.TrueForAll(c => c.isTrigger);
+        }
+
+        /// <summary>The object's collider, or that of its first child that has one (a compound body).</summary>
+        static Collider ColliderOf(GameObject go) { return Colliders(go).FirstOrDefault() ?? go.AddComponent<BoxCollider>(); }
 
         static void Send(GameObject go, string message, object arg)
         {

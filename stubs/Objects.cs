@@ -87,6 +87,20 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        bool isEnabled = true;
+
+        /// <summary>A disabled script gets no Start, Update or FixedUpdate; OnDisable and OnEnable
+        /// follow the change while its object is active.</summary>
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
+            }
+        }
     }
 
     public class MonoBehaviour : Behaviour

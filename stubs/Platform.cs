@@ -80,11 +80,12 @@ namespace UnityEngine
             return new Touch { position = pointer, phase = downNow ? TouchPhase.Began : upNow ? TouchPhase.Ended : TouchPhase.Stationary };
         }
 
-        /// <summary>The pointer goes down at (x, y) from the next frame on.</summary>
+        /// <summary>The pointer goes down at (x, y) from the next frame on; while it is down, it moves
+        /// there (a drag).</summary>
         public static void Press(float x, float y)
         {
             pointer = new Vector3(x, y, 0);
-            pressPending = true;
+            if (!held) pressPending = true;
         }
 
         /// <summary>The pointer goes up at the next frame.</summary>
