@@ -138,6 +138,12 @@ namespace Host
                 Console.Out.WriteLine(words[0] + " is inactive");
                 return;
             }
+            Button button = go.GetComponent<Button>();
+            if (button != null && !button.interactable)
+            {
+                Console.Out.WriteLine(words[0] + " is not interactable");
+                return;
+            }
             go.SendMessage(words[1], words.Count > 2 ? words[2] : null);
         }
 

@@ -17,6 +17,9 @@ namespace Host
                 {
                     case "UIScene": UIScene.Build(); break;
                     case "MainScene": MainScene.Build(); break;
+                    default:
+                        if (scene.name.StartsWith("Level_")) LevelScenes.Build(int.Parse(scene.name.Substring(6)));
+                        break;
                 }
             };
         }

@@ -38,7 +38,13 @@ namespace Host
             Hud(c);
             EndScreens(c);
             Overlays(c);
+            LevelPanels(c);
             Opens(c.Find("Main/MainPart/Shaoguan"), c.Find("Level"));
+            c.Find("Main/MainPart/Shaoguan").GetComponent<ButtonAnimation>().closeUI = new[] { c.Find("Main/MainPart").gameObject };
+            Opens(c.Find("Level/Close"), c.Find("Main/MainPart"));
+            c.Find("Level/Close").GetComponent<ButtonAnimation>().closeUI = new[] { c.Find("Level").gameObject };
+            Closes(c.Find("Level/LevelNote/Play"), c.Find("Level/LevelNote"), c.Find("Level/BG"), c.Find("Level"));
+            Closes(c.Find("Settlement/Home"), c.Find("Settlement"));
             Opens(c.Find("Main/MainPart/Setting"), c.Find("Setting"));
             Closes(c.Find("End Interface/Home"), c.Find("End Interface"));
             Opens(c.Find("End Interface/Again"), c.Find("Challenge Interface"));
@@ -54,6 +60,8 @@ namespace Host
             ui.highlightLevel = Prefab("Highlight", true);
             ui.highlightLevel.Add<Image>().sprite = Art("Highlight");
             canvas.AddComponent<ButtonAd>();
+            canvas.AddComponent<Level_AD>().timer = Art("CountdownDigit", 3);
+            canvas.AddComponent<SuccessPlay>();
 
             Localization localization = canvas.AddComponent<Localization>();
             localization.uiText = Labels.ToArray();
@@ -141,8 +149,9 @@ namespace Host
             Label(c, "Level/LevelNote/Text (1)");
             Label(c, "Level/LevelNote/Text (1)/Text (1)");
             Btn(c, "Level/LevelNote/Button").gameObject.Add<LevelButton>();
+            Btn(c, "Level/LevelNote/Play");
             Closes(Btn(c, "Level/LevelNote/Close").transform, c.Find("Level/LevelNote"), c.Find("Level/BG"));
-            Closes(Btn(c, "Level/Close").transform, c.Find("Level"));
+            Btn(c, "Level/Close");
         }
 
         /// <summary>A ButtonAnimation that shows these panels after its press effect.</summary>
@@ -229,6 +238,65 @@ namespace Host
             Label(c, "Settlement/Next Pass/Text", "Next level", 23);
             Btn(c, "Settlement/Home");
             Label(c, "Settlement/Home/Text", "Home", 25);
+        }
+
+        /// <summary>The HUD panels of the six level maps, the 3-2-1 countdown and the passenger prompts.</summary>
+        static void LevelPanels(Transform c)
+        {
+            UI(c, "LevelOne", false);
+            Label(c, "LevelOne/Secondary/Text", "0:00");
+            Label(c, "LevelOne/Secondary/Timer");
+            Img(c, "LevelOne/TimeOne", "AdNote", false);
+            Label(c, "LevelOne/TimeOne/Text");
+            Btn(c, "LevelOne/Play");
+
+            foreach (string panel in new[] { "LevelTwo", "LevelSix" })
+            {
+                UI(c, panel, false).Add<Level_button>();
+                Label(c, panel + "/Condition/Timer");
+                Img(c, panel + "/Main1", "PassengerPanel", false);
+                Btn(c, panel + "/Main1/Load");
+                Label(c, panel + "/Main1/Load/Text (1)");
+                Btn(c, panel + "/Main1/Leave");
+                Label(c, panel + "/Main1/Leave/Text", "Leave", 20);
+                Btn(c, panel + "/Main1/Watch");
+                Label(c, panel + "/Main1/Watch/Text", "Watch an ad for more seats", 19);
+                Img(c, panel + "/Main2", "PassengerPanel", false);
+                Btn(c, panel + "/Main2/Uninstall");
+                Label(c, panel + "/Main2/Uninstall/Text (1)");
+                Btn(c, panel + "/Main2/Leave");
+                Label(c, panel + "/Main2/Leave/Text", "Leave", 20);
+                Img(c, panel + "/Secondary/A", "ArrowA", false);
+                Img(c, panel + "/Secondary/B", "ArrowB", false);
+            }
+            Label(c, "LevelSix/Condition/Text");
+
+            string[] names = { "LevelThree", "LevelFour", "LevelFives" };
+            string[] suffix = { "3", "4", "5" };
+            string[] word = { "Three", "Four", "Fives" };
+            for (int i = 0; i < 3; i++)
+            {
+                string p = names[i];
+                UI(c, p, false);
+                Img(c, p + "/A", "ArrowA", false);
+                Img(c, p + "/AEnd" + suffix[i], "GoalNote", false);
+                Label(c, p + "/Condition2", "", -1, i != 1);
+                Label(c, p + "/Condition2/Timer");
+                UI(c, p + "/Destroy" + suffix[i]).Add<Animator>();
+                Img(c, p + "/Destroy" + suffix[i] + "/Image (1)");
+                Img(c, p + "/Destroy" + suffix[i] + "/Image (2)", null, false);
+                Label(c, p + "/Destroy" + suffix[i] + "/Text");
+                Btn(c, p + "/Play");
+                Label(c, p + "/Text" + word[i], "", -1, false);
+                Img(c, p + "/Time" + word[i], "AdNote", false);
+                Label(c, p + "/Time" + word[i] + "/Text");
+            }
+            Label(c, "LevelFour/Condition2/Text");
+
+            foreach (string digit in new[] { "Countdown3", "Countdown2", "Countdown" })
+                Img(c, digit, digit, false).gameObject.Add<AudioSource>().clip = Sound("countdown");
+            Img(c, "Aui", "PassengerPrompt", false);
+            Img(c, "Bui", "PassengerPrompt", false);
         }
 
         static void Overlays(Transform c)

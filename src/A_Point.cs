@@ -15,7 +15,8 @@ public class A_Point : MonoBehaviour
     private float direction;
     private float direction_new;
     /// <summary>
-    /// Once set by the trigger, the vehicle's speed is held at zero on every later frame.
+    /// Once set by the trigger on maps 3 to 5, the vehicle's speed is held at zero on every later
+    /// frame.
     /// </summary>
     private bool isspeed;
     // Start is called before the first frame update
@@ -192,6 +193,10 @@ public class A_Point : MonoBehaviour
             }
             else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_2"))
             {
+                // Here the car stops once, as at B, so it can drive on after leaving; the safe
+                // point, reached once every passenger is delivered, wins the level.
+                isspeed = false;
+                if (Level2.level2.person >= Level2.level2.conditionNum) { Level2.level2.Success(); return; }
                 // This condition has an empty body and changes nothing; the panel below opens
                 // regardless.
                 if (Level2.level2.advlimit < ReadLevel.level.Level[Level2.level2.level].Advlimit && !GameObject.Find("Canvas").transform.Find("LevelTwo").Find("Main1").transform.Find("Load").GetComponent<Button>().interactable && Level2.level2.person + Level2.level2.persons < Level2.level2.conditionNum)
@@ -205,6 +210,8 @@ public class A_Point : MonoBehaviour
             }
             else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_6"))
             {
+                isspeed = false;
+                if (Level2.level2.person >= Level2.level2.conditionNum) { Level2.level2.Success(); return; }
                 if (Level2.level2.advlimit < ReadLevel.level.Level[Level2.level2.level].Advlimit && !GameObject.Find("Canvas").transform.Find("LevelSix").Find("Main1").transform.Find("Load").GetComponent<Button>().interactable && Level2.level2.person + Level2.level2.persons < Level2.level2.conditionNum)
                 {
                 }

@@ -126,7 +126,7 @@ public class B_Point : MonoBehaviour
             {
                 GameObject.Find("Canvas").transform.Find("LevelSix").Find("Secondary").Find("B").gameObject.SetActive(false);
                 GameObject.Find("Canvas").transform.Find("LevelSix").Find("Secondary").Find("A").gameObject.SetActive(false);
-                // Unlike marker A, this sets speed once rather than holding it at zero each frame.
+                // Like marker A on this map, this sets speed once rather than holding it at zero.
                 GameObject.FindWithTag("Player").GetComponent<Player>().playeSpeed = 0f;
                 GameObject.Find("Canvas").transform.Find("LevelSix").Find("Main2").gameObject.SetActive(true);
             }

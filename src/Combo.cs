@@ -232,9 +232,9 @@ public class Combo : MonoBehaviour
         // The clear count goes up after the first-clear check above, so only the first victory
         // goes down the first-clear path.
         Data.init.UpdateLevelInfo(ReadLevel.level.Level[level].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level].ID)[1]) + 1);
-        // This reads Level[level + 1], so it needs a following level to exist. On the last level,
-        // where totalLevelNum equals level + 1, the index is past the end.
-        Data.init.UpdateLevelInfo(ReadLevel.level.Level[level + 1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level + 1].ID)[1]));
+        // Writes the next level's count back, which also unlocks it; on the last level, where
+        // totalLevelNum equals level + 1, there is no next one.
+        if (level + 1 < ReadLevel.level.Level.Count) Data.init.UpdateLevelInfo(ReadLevel.level.Level[level + 1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level + 1].ID)[1]));
         UIManager.ui.joystickStatus = (false);
         GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = transform;
         GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);//close joystick

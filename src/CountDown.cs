@@ -353,9 +353,9 @@ public class CountDown : MonoBehaviour {
         }
         // Raises the clear count, so any later win pays Reward instead.
         Data.init.UpdateLevelInfo(ReadLevel.level.Level[level].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level].ID)[1])+1);
-        // Writes the next level's current count back unchanged. Level[level+1] must exist, so this
-        // throws on the last level unless the table has an extra entry.
-        Data.init.UpdateLevelInfo(ReadLevel.level.Level[level+1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level+1].ID)[1]));
+        // Writes the next level's current count back, which also unlocks it; the last level has
+        // no next one.
+        if (level + 1 < ReadLevel.level.Level.Count) Data.init.UpdateLevelInfo(ReadLevel.level.Level[level+1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level+1].ID)[1]));
         // On the last level, the retry and next-level buttons are hidden.
         if (UIManager.ui.totalLevelNum== level+1)
         {

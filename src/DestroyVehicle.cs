@@ -478,9 +478,8 @@ public class DestroyVehicle : MonoBehaviour
         // The clear count is read again here, so it is incremented by one on every success, first
         // or not.
         Data.init.UpdateLevelInfo(ReadLevel.level.Level[level].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level].ID)[1]) + 1);
-        // This reads Level[level + 1] unconditionally, so the level table needs an entry after the
-        // current one even on the last level.
-        Data.init.UpdateLevelInfo(ReadLevel.level.Level[level + 1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level + 1].ID)[1]));
+        // Writes the next level's count back, which also unlocks it; the last level has no next one.
+        if (level + 1 < ReadLevel.level.Level.Count) Data.init.UpdateLevelInfo(ReadLevel.level.Level[level + 1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level + 1].ID)[1]));
         // totalLevelNum equal to level + 1 means this is the last level, so neither the retry nor
         // next level button is offered.
         if (UIManager.ui.totalLevelNum == level + 1)

@@ -235,8 +235,8 @@ public class Level2 : MonoBehaviour
         // Counts this clear, so the next win at this level pays the repeat reward.
         Data.init.UpdateLevelInfo(ReadLevel.level.Level[level].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level].ID)[1]) + 1);
         // Writes the next level's entry back with its own count, which leaves the number
-        // unchanged.
-        Data.init.UpdateLevelInfo(ReadLevel.level.Level[level+1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level+1].ID)[1]));
+        // unchanged and unlocks it; the last level has no next one.
+        if (level + 1 < ReadLevel.level.Level.Count) Data.init.UpdateLevelInfo(ReadLevel.level.Level[level+1].ID, int.Parse(Data.init.GetLevelInfo(ReadLevel.level.Level[level+1].ID)[1]));
         // Points the holder's death reference at this object before the player is deactivated.
         GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = transform;
         GameObject.FindWithTag("Player").SetActive(false);
