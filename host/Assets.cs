@@ -93,6 +93,7 @@ namespace Host
             GameObject view = Prefab("Car_" + id + "_View");
             view.tag = "Model";
             view.AddComponent<MeshRenderer>();
+            view.AddComponent<CarView>();
             return view;
         }
     }

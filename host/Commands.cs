@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -144,7 +145,19 @@ namespace Host
                 Console.Out.WriteLine(words[0] + " is not interactable");
                 return;
             }
-            go.SendMessage(words[1], words.Count > 2 ? words[2] : null);
+            GameObject receiver = go;
+            while (receiver.transform.parent != null && !Receives(receiver, words[1])) receiver = receiver.transform.parent.gameObject;
+            if (!Receives(receiver, words[1])) receiver = go;
+            receiver.SendMessage(words[1], words.Count > 2 ? words[2] : null);
+        }
+
+        /// <summary>Whether a script of go has the method; a button's method may be on a parent's
+        /// script, as its click is wired in Unity.</summary>
+        static bool Receives(GameObject go, string method)
+        {
+            foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+                if (script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
+            return false;
         }
 
         static void Show(string path)

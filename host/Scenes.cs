@@ -17,6 +17,7 @@ namespace Host
                 {
                     case "UIScene": UIScene.Build(); break;
                     case "MainScene": MainScene.Build(); break;
+                    case "GarageScene": GarageScene.Build(); break;
                     default:
                         if (scene.name.StartsWith("Level_")) LevelScenes.Build(int.Parse(scene.name.Substring(6)));
                         break;

@@ -224,6 +224,10 @@ namespace Tests
             Assert.Equal("0/6", TextAt("Canvas/LevelFour/Condition2/Timer"));
             WaitFor(() => Failed, 5);
             Assert.Equal(300, Data.init.GetMoney());
+
+            Run("Canvas FailOpenGarage", "wait 1");
+            Assert.Equal("GarageScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal("300", TextAt("GarageCanvas/Garage/Money/Text"));
         }
 
         [Fact]
