@@ -45,6 +45,9 @@ namespace Host
             c.Find("Level/Close").GetComponent<ButtonAnimation>().closeUI = new[] { c.Find("Level").gameObject };
             Closes(c.Find("Level/LevelNote/Play"), c.Find("Level/LevelNote"), c.Find("Level/BG"), c.Find("Level"));
             Closes(c.Find("Settlement/Home"), c.Find("Settlement"));
+            Closes(c.Find("WatchFail/Close"), c.Find("WatchFail"));
+            Opens(c.Find("End Interface/Coins"), c.Find("End Interface/BG"), c.Find("End Interface/Banknote"));
+            Closes(c.Find("End Interface/Banknote/Close"), c.Find("End Interface/Banknote"), c.Find("End Interface/BG"));
             Opens(c.Find("Main/MainPart/Setting"), c.Find("Setting"));
             Closes(c.Find("End Interface/Home"), c.Find("End Interface"));
             Opens(c.Find("End Interface/Again"), c.Find("Challenge Interface"));
@@ -218,6 +221,9 @@ namespace Host
             Label(c, "End Interface/Triple/Button/Text", "Triple coins", 32);
             Img(c, "End Interface/BG", "Shade", false);
             Img(c, "End Interface/Banknote", "Banknote", false).gameObject.Add<Animator>();
+            Btn(c, "End Interface/Banknote/Watch").gameObject.Add<ButtonAnimation>();
+            Btn(c, "End Interface/Banknote/Close");
+            Btn(c, "End Interface/Coins");
             Btn(c, "End Interface/Home");
             Label(c, "End Interface/Home/Text", "Home", 25);
             Btn(c, "End Interface/Again");
@@ -306,6 +312,7 @@ namespace Host
             Img(c, "LoadingRing", "LoadingRing", false);
             Img(c, "WatchFail", "WatchFail", false);
             Label(c, "WatchFail/Text", "The ad could not be shown", 35);
+            Btn(c, "WatchFail/Close");
             Button bag = Btn(c, "Bag", false);
             bag.image.sprite = Art("Bag");
             bag.gameObject.Add<Animator>();

@@ -166,9 +166,9 @@ public class Level_AD : MonoBehaviour
     }
 
     /// <summary>
-    /// Ad result callback. The ring is hidden whatever the code is. Code 2 only logs. Codes 1 and 3
-    /// both start the countdown, and code 1 also opens WatchFail, which holds the countdown until
-    /// that panel closes.
+    /// Ad result callback. The ring is hidden whatever the code is. Codes 1, 2 and 3 all start the
+    /// countdown that resumes the level, and code 1 also opens WatchFail, which holds the countdown
+    /// until that panel closes.
     /// </summary>
     public void isPlayAds(int code, int aattri)
     {
@@ -176,6 +176,7 @@ public class Level_AD : MonoBehaviour
         if (code == 2)
         {
             print("播放成功");
+            Fail();
         }
         else if (code == 1)
         {

@@ -26,10 +26,12 @@ namespace Tests
 
         protected string Output { get { return output.ToString(); } }
 
-        /// <summary>Starts the game and runs frames until the main menu shows.</summary>
-        protected void Boot()
+        /// <summary>Starts the game and runs frames until the main menu shows; atStart runs before the
+        /// second frame, when the SDKs start.</summary>
+        protected void Boot(Action atStart = null)
         {
             Program.Start();
+            atStart?.Invoke();
             WaitFor(() => At("Canvas/Main").activeSelf && !At("Canvas/Loading").activeSelf && UIManager.ui != null, 30);
         }
 
