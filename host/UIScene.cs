@@ -65,6 +65,7 @@ namespace Host
             canvas.AddComponent<ButtonAd>();
             canvas.AddComponent<Level_AD>().timer = Art("CountdownDigit", 3);
             canvas.AddComponent<SuccessPlay>();
+            canvas.AddComponent<Share>().waitObject = Img(c, "Wait", "Wait").gameObject;
 
             Localization localization = canvas.AddComponent<Localization>();
             localization.uiText = Labels.ToArray();
@@ -116,6 +117,7 @@ namespace Host
             Label(part, "Garage/Text", "Garage", 2);
             Btn(part, "Setting");
             Btn(part, "Rank");
+            Btn(part, "Hide").gameObject.Add<ButtonAnimation>();
             Btn(part, "Joystick").interactable = false;
             Btn(part, "Joystick (1)");
             foreach (string icon in new[] { "Sound Icon", "Music Icon", "Vibrate Icon" })
@@ -309,14 +311,19 @@ namespace Host
         {
             Img(c, "LoadingBG", "LoadingBackground", false);
             Img(c, "LoadingBG/CopsCar", "CopsCar").gameObject.Add<LoadingPage>();
-            Img(c, "LoadingRing", "LoadingRing", false);
+            FrameAniamtion ring = Img(c, "LoadingRing", "LoadingRing", false).gameObject.Add<FrameAniamtion>();
+            ring.bg = Art("LoadingRing", 8);
+            ring.time = 0.05f;
+            ring.pause = true;
             Img(c, "WatchFail", "WatchFail", false);
             Label(c, "WatchFail/Text", "The ad could not be shown", 35);
             Btn(c, "WatchFail/Close");
             Button bag = Btn(c, "Bag", false);
             bag.image.sprite = Art("Bag");
             bag.gameObject.Add<Animator>();
-            Img(c, "Bag/Double", "Double");
+            FrameAniamtion sparkle = Img(c, "Bag/Double", "Double").gameObject.Add<FrameAniamtion>();
+            sparkle.bg = Art("Double", 4);
+            sparkle.time = 0.1f;
             Label(c, "Bag/Time", "", -1, false);
             Img(c, "Bags", "Bag", false);
             Label(c, "Bags/Time");
