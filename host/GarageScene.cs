@@ -41,9 +41,6 @@ namespace Host
             c.Find("Garage/Fail/Close").GetComponent<ButtonAnimation>().openUI = new GameObject[0];
             Btn(c, "Garage/Fail/Watch").gameObject.Add<ButtonAnimation>();
             Img(c, "Garage/WatchFail", "WatchFail", false);
-            Btn(c, "Garage/Add");
-            Btn(c, "Garage/Remove");
-            Btn(c, "Garage/Back");
 
             GameObject row = UI(c, "Car");
             ((RectTransform)row.transform).sizeDelta = new Vector2(720, 300);
@@ -101,12 +98,22 @@ namespace Host
     {
         const float CardWidth = 240;
 
+        void Awake()
+        {
+            transform.Find("Scrollbar Horizontal").GetComponent<Scrollbar>().onValueChanged.AddListener(Layout);
+        }
+
+        /// <summary>Lays out cards that GarageUI adds; a value change lays them out at once.</summary>
         void Update()
+        {
+            Layout(transform.Find("Scrollbar Horizontal").GetComponent<Scrollbar>().value);
+        }
+
+        void Layout(float value)
         {
             Transform content = transform.Find("Viewport/Content");
             int count = content.childCount;
             if (count < 2) return;
-            float value = transform.Find("Scrollbar Horizontal").GetComponent<Scrollbar>().value;
             float focus = count - 1;
             for (int i = 0; i < count - 1; i++)
             {

@@ -116,7 +116,6 @@ namespace Host
             Btn(part, "Garage");
             Label(part, "Garage/Text", "Garage", 2);
             Btn(part, "Setting");
-            Btn(part, "Rank");
             Btn(part, "Hide").gameObject.Add<ButtonAnimation>();
             Btn(part, "Joystick").interactable = false;
             Btn(part, "Joystick (1)");

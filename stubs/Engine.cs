@@ -419,7 +419,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -485,7 +485,6 @@ namespace UnityEngine
                 if (co.wait is WaitForEndOfFrame) ready = endOfFrame;
                 else if (endOfFrame) ready = false;
                 else if (co.wait is WaitForSeconds) ready = Time.time >= co.resumeAt && co.waitFrame < frame;
-                else if (co.wait is Coroutine other) ready = other.done;
                 else ready = co.waitFrame < frame;
                 if (ready) Step(co);
             }

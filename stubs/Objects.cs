@@ -78,8 +78,6 @@ namespace UnityEngine
 
         public Transform transform { get { return owner.transform; } }
 
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
@@ -130,10 +128,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
@@ -216,8 +210,6 @@ namespace UnityEngine
             if (was && !value) Engine.Sleep(this);
             else if (value) Engine.Wake(this);
         }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         /// <summary>Calls the method on every script of this object; a string value is converted to the
         /// method's parameter type, as the host passes typed words.</summary>

@@ -56,7 +56,6 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     public static class Input
@@ -77,7 +76,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             if (index != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");
-            return new Touch { position = pointer, phase = downNow ? TouchPhase.Began : upNow ? TouchPhase.Ended : TouchPhase.Stationary };
+            return new Touch { phase = downNow ? TouchPhase.Began : upNow ? TouchPhase.Ended : TouchPhase.Stationary };
         }
 
         /// <summary>The pointer goes down at (x, y) from the next frame on; while it is down, it moves

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI: Text, Image (sprite, color, fillAmount within 0..1), Button
-// (interactable, image) and Scrollbar (value within 0..1). Adding one gives the object a RectTransform.
+// (interactable, image) and Scrollbar (value within 0..1, onValueChanged). Adding one gives the object a RectTransform.
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -40,10 +40,28 @@ namespace UnityEngine.UI
     {
         float current;
 
+        /// <summary>Raised at once when the value changes, as a scroll view listens to it.</summary>
+        public ScrollEvent onValueChanged { get; } = new ScrollEvent();
+
         public float value
         {
             get { return current; }
-            set { current = value < 0f ? 0f : value > 1f ? 1f : value; }
+            set
+            {
+                float clamped = value < 0f ? 0f : value > 1f ? 1f : value;
+                if (clamped == current) return;
+                current = clamped;
+                onValueChanged.Invoke(current);
+            }
+        }
+
+        public sealed class ScrollEvent
+        {
+            event System.Action<float> listeners;
+
+            public void AddListener(System.Action<float> call) { listeners += call; }
+
+            internal void Invoke(float value) { listeners?.Invoke(value); }
         }
     }
 }

@@ -103,9 +103,10 @@ namespace Tests
 
             Run("Canvas ChangeControlMode 1", "touch 1000 300", "wait 0.3", "release");
             Assert.Equal(1, PlayerPrefs.GetInt("ControlMode"));
-            Assert.InRange(Player.transform.eulerAngles.y, 120f, 180f);
-            Run("touch 100 300", "wait 0.6", "release");
-            Assert.InRange(Player.transform.eulerAngles.y, 0f, 100f);
+            float right = Player.transform.eulerAngles.y;
+            Assert.InRange(right, 120f, 180f);
+            Run("touch 100 300", "wait 0.3", "release");
+            Assert.InRange(Player.transform.eulerAngles.y, 20f, right - 30f);
         }
 
         [Fact]
@@ -124,7 +125,8 @@ namespace Tests
             Run("hit Player " + first);
             Assert.Equal(2, Holder.playerCHealth);
 
-            Run("wait 5.6", "hit Player " + first);
+            WaitForBlinkToEnd();
+            Run("hit Player " + first);
             Assert.Equal(1, Holder.playerCHealth);
             Assert.Equal("SmokeHeavy(Clone)", At("Smoke").transform.GetChild(0).name);
             Assert.True(At("Canvas/Challenge Interface/LowHealth").activeSelf);
@@ -285,7 +287,7 @@ namespace Tests
                 WaitFor(() => Player.activeSelf, 5);
                 Assert.Equal(Holder.playerHealth, Holder.playerCHealth);
                 Assert.InRange(Player.transform.position.z, -10f, -8f);
-                Run("wait 5.6");
+                WaitForBlinkToEnd();
             }
             HitUntilDead();
             WaitFor(() => At("Canvas/End Interface").activeSelf, 2);

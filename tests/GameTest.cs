@@ -53,6 +53,12 @@ namespace Tests
             }
         }
 
+        /// <summary>Runs frames until the invincibility blink after a hit or a revive is over.</summary>
+        protected static void WaitForBlinkToEnd()
+        {
+            WaitFor(() => !GameObject.FindWithTag("PlayerModel").GetComponent<BoxCollider>().isTrigger, 8);
+        }
+
         protected static GameObject At(string path)
         {
             GameObject go = Commands.Resolve(path);

@@ -82,7 +82,7 @@ namespace Tests
             Run("\"GarageCanvas/Garage/Fail/Close\" GarageBankNoteClose", "wait 0.5");
             Assert.False(Shown("Fail") || Shown("BG"));
 
-            Run("\"GarageCanvas/Garage/Add\" Add", "\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6");
+            Run("GarageCanvas Add", "\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6");
             Assert.False(At("GarageCanvas/Garage/Control/Buy").GetComponent<Button>().interactable);
             Run("\"GarageCanvas/Garage/Control/Buy\" Buy");
             Assert.False(Data.init.GetGarageIsBuy(1003));
@@ -96,7 +96,7 @@ namespace Tests
             Run("\"GarageCanvas/Garage/Left\" LeftOrRight 0", "wait 0.6", "\"GarageCanvas/Garage/Control/Use\" Equip");
             Assert.Equal(1001, Data.init.GetPlayerCar());
             Run("\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6", "\"GarageCanvas/Garage/Control/Use\" Equip",
-                "\"GarageCanvas/Garage/Back\" BackToMain", "wait 2", "Canvas StartGame");
+                "GarageCanvas BackToMain", "wait 2", "Canvas StartGame");
             Assert.Equal(4, GameHolder.gh.playerCHealth);
             Assert.Equal(9.3f, At("Player").GetComponent<Player>().playeSpeed, 3);
         }
@@ -105,7 +105,7 @@ namespace Tests
         public void UpgradesCostDefaultPlusCountTimesIncrementAndStopAtBothLimits()
         {
             OpenGarage();
-            Run("\"GarageCanvas/Garage/Add\" Add");
+            Run("GarageCanvas Add");
             int spent = 0;
             for (int count = 0; !Shown("Max"); count++)
             {
@@ -130,12 +130,12 @@ namespace Tests
         public void RemovePlayerClearsTheSavedDataAndBackToMainReturnsToTheMenu()
         {
             OpenGarage("Canvas ChangeSound 0");
-            Run("\"GarageCanvas/Garage/Add\" Add");
+            Run("GarageCanvas Add");
             Assert.Equal("100000", TextAt("GarageCanvas/Garage/Money/Text"));
-            Run("\"GarageCanvas/Garage/Remove\" RemovePlayer");
+            Run("GarageCanvas RemovePlayer");
             Assert.Equal(0, Data.init.GetMoney());
             Assert.Equal(1, Data.init.GetSound());
-            Run("\"GarageCanvas/Garage/Back\" BackToMain", "wait 2");
+            Run("GarageCanvas BackToMain", "wait 2");
             Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
             Assert.True(At("Canvas/Main/MainPart").activeSelf);
             Assert.Equal("0", TextAt("Canvas/Main/Money/MoneyText1"));

@@ -130,9 +130,11 @@ namespace Tests
             Assert.True(At("Player").activeSelf);
             Assert.NotEqual(clock, TextAt("Canvas/LevelOne/Secondary/Text"));
 
-            Run("wait 4");
+            WaitForBlinkToEnd();
             Holder.playerCHealth = 1;
-            Run("hit Player \"Car/" + Cars()[0].name + "\"", "Canvas Settlement");
+            Run("hit Player \"Car/" + Cars()[0].name + "\"");
+            Assert.False(At("Player").activeSelf);
+            Run("Canvas Settlement");
             Assert.True(Failed);
             Assert.False(At("Canvas/Settlement/Next Pass").activeSelf);
             Assert.Equal(0, Data.init.GetMoney());
