@@ -185,9 +185,12 @@ namespace Tests
         public void PickupsPayBoostShieldAndHeal()
         {
             StartRun();
-            Drop(t => t.moneyDrop);
+            GameObject note = Drop(t => t.moneyDrop);
             Run("enter Player MoneyDrop(Clone)");
             Assert.Equal(20, Data.init.GetMoney());
+            Assert.False(note.GetComponent<MeshRenderer>().enabled);
+            Assert.True(note.GetComponent<AudioSource>().isPlaying);
+            Assert.True(note.transform.Find("chaopiao_shiqu").GetComponent<ParticleSystem>().isPlaying);
             At("Canvas").GetComponent<ButtonAd>().isTimer = true;
             Drop(t => t.moneyDrop);
             Run("enter Player MoneyDrop(Clone)[1]");
@@ -198,6 +201,7 @@ namespace Tests
             Drop(t => t.jiasuDrop);
             Run("enter Player SpeedDrop(Clone)");
             Assert.Equal(speed * 1.2f, Player.GetComponent<Player>().playeSpeed, 3);
+            Assert.True(GameObject.FindWithTag("PlayerModel").transform.Find("AddSpeed").gameObject.activeSelf);
             Run("wait 5.2");
             Assert.Equal(speed, Player.GetComponent<Player>().playeSpeed);
 
@@ -214,6 +218,7 @@ namespace Tests
             Run("enter Player SmallPack(Clone)");
             Assert.Equal(3, Holder.playerCHealth);
             Assert.Equal(3, Pips());
+            Assert.True(At("Player/jiaxue").GetComponent<ParticleSystem>().isPlaying);
         }
 
         [Fact]
