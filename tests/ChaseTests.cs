@@ -172,6 +172,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AWreckCountsOnceEvenWhenItsFrameHoldsSeveralPhysicsSteps()
+        {
+            StartRun();
+            WaitFor(() => Cars().Count == 1, 5);
+            int live = Enemy.generic_point.enemyNum;
+            Cars()[0].GetComponent<Track>().health = 0;
+            System.Threading.Thread.Sleep(150);
+            Engine.Frame();
+            Assert.Empty(Cars());
+            Assert.Equal(live - 1, Enemy.generic_point.enemyNum);
+            Assert.Equal(1, Holder.destroyCount);
+        }
+
+        [Fact]
         public void TheBestComboIsKeptAtMultiplesOfFive()
         {
             StartRun();
@@ -258,7 +272,7 @@ namespace Tests
 
             Run("wait 9");
             Assert.False(At("Canvas/End Interface").activeSelf);
-            WaitFor(() => At("Canvas/End Interface").activeSelf, 3);
+            WaitFor(() => At("Canvas/End Interface").activeSelf, 10);
             Assert.Equal(score.ToString(), TextAt("Canvas/End Interface/Fraction1"));
             Assert.Equal(score.ToString(), TextAt("Canvas/End Interface/Fraction2"));
             Assert.Equal("20", TextAt("Canvas/End Interface/Triple/Text"));

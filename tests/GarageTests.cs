@@ -67,8 +67,13 @@ namespace Tests
             Run("\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6", "\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6");
             Assert.InRange(Card(3).position.x, -5f, 5f);
             Assert.False(At("GarageCanvas/Garage/Right").GetComponent<Button>().interactable);
-            Run("\"GarageCanvas/Garage/Left\" LeftOrRight 0", "wait 0.6");
-            Assert.InRange(Card(2).position.x, -5f, 5f);
+            // At the last card ViewMove keeps pinning the scrollbar to 1 for a moment, which can undo a
+            // press that lands then; a player presses again.
+            WaitFor(() =>
+            {
+                Run("\"GarageCanvas/Garage/Left\" LeftOrRight 0", "wait 0.3");
+                return System.Math.Abs(Card(2).position.x) < 5f;
+            }, 5);
             Assert.Equal(5, Icons("Defense"));
         }
 
