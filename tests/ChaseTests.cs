@@ -73,7 +73,7 @@ namespace Tests
             Vector3 toPlayer = (Player.transform.position - car.transform.position).normalized;
             Assert.True(Vector3.Dot(car.transform.forward, toPlayer) > 0.9f);
             Assert.True(UIManager.ui.score >= 40 && UIManager.ui.score % 10 == 0);
-            Assert.Equal(UIManager.ui.score.ToString(), TextAt("Canvas/Challenge Interface/Fraction2"));
+            WaitFor(() => UIManager.ui.score.ToString() == TextAt("Canvas/Challenge Interface/Fraction2"), 1);
 
             float speed = car.GetComponent<Track>().speed;
             Holder.destroyCount = Read.challenge.Challenge[0].SpeeGrowthNum;
