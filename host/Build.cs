@@ -98,6 +98,23 @@ namespace Host
             return c;
         }
 
+        /// <summary>A UI prefab that is only an image of the named art (health pips, stat icons).</summary>
+        public static GameObject ImagePrefab(string name)
+        {
+            GameObject prefab = Prefab(name, true);
+            prefab.Add<Image>().sprite = Art(name);
+            return prefab;
+        }
+
+        /// <summary>The Main Camera with the AudioSource that UIManager sets the music volume on.</summary>
+        public static GameObject Camera(float x, float y, float z)
+        {
+            GameObject camera = Obj("Main Camera", null, x, y, z);
+            camera.AddComponent<UnityEngine.Camera>();
+            camera.AddComponent<AudioSource>().clip = Sound("lobby");
+            return camera;
+        }
+
         /// <summary>A prefab: an object outside the world, a source for Instantiate.</summary>
         public static GameObject Prefab(string name, bool ui = false)
         {

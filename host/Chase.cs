@@ -11,11 +11,8 @@ namespace Host
     {
         public static GameObject Camera()
         {
-            GameObject camera = Obj("Main Camera", null, 0, 11.5f, -14f, "MainCamera");
-            camera.AddComponent<Camera>();
-            AudioSource music = camera.AddComponent<AudioSource>();
-            music.clip = Sound("lobby");
-            music.Play();
+            GameObject camera = Host.Build.Camera(0, 11.5f, -14f);
+            camera.GetComponent<AudioSource>().Play();
             camera.AddComponent<CameraShack>();
             return camera;
         }

@@ -10,9 +10,7 @@ namespace Host
     {
         public static void Build()
         {
-            GameObject camera = Obj("Main Camera", null, 0, 1, -10, "MainCamera");
-            camera.AddComponent<Camera>();
-            camera.AddComponent<AudioSource>().clip = Sound("lobby");
+            Camera(0, 1, -10);
 
             GameObject canvas = new GameObject("GarageCanvas", typeof(RectTransform));
             Transform c = canvas.transform;
@@ -67,8 +65,8 @@ namespace Host
             ui.speedPrefabs = new GameObject[5];
             for (int i = 0; i < 5; i++)
             {
-                ui.healthPrefabs[i] = Icon("DefenseIcon" + i);
-                ui.speedPrefabs[i] = Icon("SpeedIcon" + i);
+                ui.healthPrefabs[i] = ImagePrefab("DefenseIcon" + i);
+                ui.speedPrefabs[i] = ImagePrefab("SpeedIcon" + i);
             }
             canvas.AddComponent<GarageLocalization>().uiText = Labels.ToArray();
             Labels.Clear();
@@ -82,13 +80,6 @@ namespace Host
             Img(card.transform, "Background", "CardBackground");
             Img(card.transform, "Background/CarView");
             return card;
-        }
-
-        static GameObject Icon(string name)
-        {
-            GameObject icon = Prefab(name, true);
-            icon.Add<Image>().sprite = Art(name);
-            return icon;
         }
     }
 

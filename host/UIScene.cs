@@ -58,7 +58,7 @@ namespace Host
             ui.scoreText = c.Find("Challenge Interface/Fraction2").GetComponent<Text>();
             ui.currentPrefabs = new[] { Art("LevelCard"), Art("LevelCardCurrent") };
             ui.healthPrefabs = new GameObject[5];
-            for (int i = 0; i < 5; i++) ui.healthPrefabs[i] = Pip("HealthPip" + (i + 1));
+            for (int i = 0; i < 5; i++) ui.healthPrefabs[i] = ImagePrefab("HealthPip" + (i + 1));
             ui.levelPrefabs = new[] { LevelCard() };
             ui.highlightLevel = Prefab("Highlight", true);
             ui.highlightLevel.Add<Image>().sprite = Art("Highlight");
@@ -182,13 +182,6 @@ namespace Host
             one.Add<LevelButton>();
             Label(card.transform, "One/Text");
             return card;
-        }
-
-        static GameObject Pip(string name)
-        {
-            GameObject pip = Prefab(name, true);
-            pip.Add<Image>().sprite = Art(name);
-            return pip;
         }
 
         static void Hud(Transform c)

@@ -125,9 +125,9 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
+        internal int width { get; set; }
 
-        public int height { get; protected set; }
+        internal int height { get; set; }
     }
 
     public sealed class RenderTexture : Texture
@@ -188,9 +188,9 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
+        internal Texture2D texture { get; private set; }
 
-        public Rect rect { get; private set; }
+        internal Rect rect { get; private set; }
 
         /// <summary>A named sprite without pixels, as the host's stand-in for the game's art.</summary>
         public static Sprite Named(string name) { return new Sprite { name = name }; }

@@ -111,7 +111,7 @@ namespace Tests
             Assert.False(At("Canvas/Bag").activeSelf);
             Assert.False(At("Canvas/Bags").activeSelf);
             Assert.True(At("Canvas/Bag").GetComponent<Button>().interactable);
-            Assert.Equal(Color.white.ToString(), time.color.ToString());
+            Assert.Equal(new[] { 1f, 1f, 1f, 1f }, new[] { time.color.r, time.color.g, time.color.b, time.color.a });
             Assert.True(At("Canvas/Bag/Double").activeSelf);
         }
 
