@@ -38,11 +38,6 @@ namespace UnityEngine
 
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Engine.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Engine.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
