@@ -264,7 +264,7 @@ namespace Host
                 Img(c, panel + "/Main2", "PassengerPanel", false);
                 Btn(c, panel + "/Main2/Uninstall");
                 Label(c, panel + "/Main2/Uninstall/Text (1)");
-                Btn(c, panel + "/Main2/Leave");
+                Closes(Btn(c, panel + "/Main2/Leave").transform, c.Find(panel + "/Main2"));
                 Label(c, panel + "/Main2/Leave/Text", "Leave", 20);
                 Img(c, panel + "/Secondary/A", "ArrowA", false);
                 Img(c, panel + "/Secondary/B", "ArrowB", false);

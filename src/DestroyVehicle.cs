@@ -160,6 +160,12 @@ public class DestroyVehicle : MonoBehaviour
         // For example 95 seconds splits into min 1 and seconds 35, and the first displayed value
         // is 1:34.
         int seconds = countDown % 60;
+        // A whole number of minutes starts at the minute below, because seconds is then refilled
+        // to 60: 120 seconds first shows 1:59.
+        if ((countDown % 60) == 0)
+        {
+            min--;
+        }
         //如果分钟不小于0
         while (min >= 0)
         {

@@ -26,6 +26,10 @@ public class Level2 : MonoBehaviour
     public int advlimit;
     public int conditionNum;
     public int level;
+    /// <summary>
+    /// The reward that Success paid, which SuccessPlay multiplies for the victory ad.
+    /// </summary>
+    public int level2Money;
 
     private Text countDownText;
     public int timer;
@@ -221,6 +225,7 @@ public class Level2 : MonoBehaviour
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Fraction2").GetComponent<Text>().text = "+"+ ReadLevel.level.Level[level].FirstReward[0].Num;
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + ReadLevel.level.Level[level].FirstReward[0].Num;
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Image (1)").Find("Button").Find("Text").GetComponent<Text>().text = ReturnLang(33);
+            level2Money = ReadLevel.level.Level[level].FirstReward[0].Num;
             Data.init.AddMoney(ReadLevel.level.Level[level].FirstReward[0].Num);
             // Sets the current level to level + 2, so that clearing index 0 makes level 2 current.
             Data.init.SetCurrentLevel(level+2);
@@ -230,6 +235,7 @@ public class Level2 : MonoBehaviour
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Fraction2").GetComponent<Text>().text = "+" + ReadLevel.level.Level[level].Reward[0].Num;
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + ReadLevel.level.Level[level].Reward[0].Num;
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Victory").transform.Find("Image (1)").Find("Button").Find("Text").GetComponent<Text>().text = ReturnLang(34);
+            level2Money = ReadLevel.level.Level[level].Reward[0].Num;
             Data.init.AddMoney(ReadLevel.level.Level[level].Reward[0].Num);
         }
         // Counts this clear, so the next win at this level pays the repeat reward.
@@ -252,13 +258,15 @@ public class Level2 : MonoBehaviour
         
         levelStatus = true;
         
-        // At the last level the "One more game" option is hidden. Otherwise "Next Pass" is shown.
+        // At the last level "One more game" and "Next Pass" are hidden. Otherwise both are shown.
         if (UIManager.ui.totalLevelNum == (level + 1))
         {
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(false);
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Next Pass").gameObject.SetActive(false);
         }
         else
         {
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(true);
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Next Pass").gameObject.SetActive(true);
         }
         UIManager.ui.CarDie();

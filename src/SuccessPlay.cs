@@ -106,8 +106,8 @@ public class SuccessPlay : MonoBehaviour
             datas.Add("Type", "double_addmoney");
             SDKobj.instance.LogEvent("WatchSuccessAdvert", datas);
 
-            // Only Level_1, 3, 4 and 5 are handled. In any other scene the button is disabled and
-            // the event is logged, but no coins are added.
+            // Level_2 and Level_6 share Level2's reward. In any other scene the button is disabled
+            // and the event is logged, but no coins are added.
             if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_1"))
             {
                 GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Fraction2").GetComponent<Text>().text = "+" + CountDown.countdown.countDownMoney * 2;
@@ -133,6 +133,12 @@ public class SuccessPlay : MonoBehaviour
                 GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Fraction2").GetComponent<Text>().text = "+" + Combo.combo.ComboMoney * 2;
                 GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + Combo.combo.ComboMoney * 2;
                 Data.init.AddMoney(Combo.combo.ComboMoney);
+            }
+            else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_2") || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_6"))
+            {
+                GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Fraction2").GetComponent<Text>().text = "+" + Level2.level2.level2Money * 2;
+                GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + Level2.level2.level2Money * 2;
+                Data.init.AddMoney(Level2.level2.level2Money);
             }
         }
         else
@@ -167,6 +173,12 @@ public class SuccessPlay : MonoBehaviour
                 GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Fraction2").GetComponent<Text>().text = "+" + Combo.combo.ComboMoney * 4;
                 GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + Combo.combo.ComboMoney * 4;
                 Data.init.AddMoney(Combo.combo.ComboMoney * 3);
+            }
+            else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_2") || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_6"))
+            {
+                GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Fraction2").GetComponent<Text>().text = "+" + Level2.level2.level2Money * 4;
+                GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").Find("Image (1)").Find("Text").GetComponent<Text>().text = "+" + Level2.level2.level2Money * 4;
+                Data.init.AddMoney(Level2.level2.level2Money * 3);
             }
         }
     }

@@ -1141,6 +1141,7 @@ public class UIManager : MonoBehaviour
     {
         //获取地图数量
         level = new GameObject[num];
+        totalLevelNum = level.Length;
         GameObject content = GameObject.Find("Canvas").transform.Find("Level").Find("Level View").Find("Viewport").Find("Content").gameObject;
         for (int i = 0; i < num; i++)
         {
@@ -1172,7 +1173,7 @@ public class UIManager : MonoBehaviour
 
             // After the last button, the current level (1-based) is highlighted. If the current
             // level is past the list, the last button is highlighted instead and the method
-            // returns before totalLevelNum is set.
+            // returns.
             if (i == num - 1)
             {
                 //当前关卡按钮照片修改，有两个if是为了循环关卡使用
@@ -1187,7 +1188,6 @@ public class UIManager : MonoBehaviour
                 highlightCache = Instantiate(highlightLevel, level[Data.init.GetCurrentLevel() - 1].transform.Find("One").transform);
             }
         }
-        totalLevelNum = level.Length;
     }
 
     /// <summary>

@@ -170,7 +170,9 @@ namespace Tests
             Assert.True(At("Player").transform.position.z > z + 1);
             Assert.True(At("Canvas/LevelTwo/Secondary/B").activeSelf);
 
-            Run("enter B Player", "Canvas/LevelTwo Unloading_passengers", "Canvas/LevelTwo BLeave");
+            Run("enter B Player", "Canvas/LevelTwo Unloading_passengers", "\"Canvas/LevelTwo/Main2/Leave\" Click",
+                "\"Canvas/LevelTwo/Main2/Leave\" BLeave", "wait 0.3");
+            Assert.False(At("Canvas/LevelTwo/Main2").activeSelf);
             Assert.Equal("4 / 10", TextAt("Canvas/LevelTwo/Condition/Timer"));
             Assert.True(At("Canvas/LevelTwo/Secondary/A").activeSelf);
 
@@ -187,25 +189,38 @@ namespace Tests
             Assert.Equal(250, Data.init.GetMoney());
             Assert.Equal(new[] { "true", "1" }, Data.init.GetLevelInfo(1002));
             Assert.Equal(3, Data.init.GetCurrentLevel());
+
+            Run("\"Canvas/Settlement/Victory/Image (1)/Button\" Player", "wait 0.3");
+            Assert.Equal("+500", TextAt("Canvas/Settlement/Victory/Fraction2"));
+            Assert.Equal(500, Data.init.GetMoney());
         }
 
         [Fact]
-        public void Map6IsTheLastLevelItsClockFailsItAndItsWinBuildsTheWholeVictoryScreen()
+        public void Map6IsTheLastLevelItsWinOffersNeitherNextNorRetryAndItsClockFailsIt()
         {
+            PlayerPrefs.SetInt("CurrentLevel", 6);
             Play(5, level => Task(level, 1, 2));
             Assert.True(At("Canvas/LevelSix").activeSelf);
-            WaitFor(() => Failed, 5);
-            Assert.False(At("Player").activeSelf);
-            Assert.False(At("Canvas/Settlement/One more game").activeSelf);
-
-            Run("Canvas RestartLevel", "wait 0.5");
             Level2.level2.person = Level2.level2.conditionNum;
             Run("wait 0.2", "enter \"Safe(Clone)\" Player");
             Assert.True(Victory);
             Assert.Equal(500, Data.init.GetMoney());
+            Assert.False(At("Canvas/Settlement/Next Pass").activeSelf);
             Assert.False(At("Canvas/Settlement/One more game").activeSelf);
             Assert.False(At("Canvas/Settlement/Fail").activeSelf);
+
+            Run("Canvas RestartLevel", "wait 0.5");
+            WaitFor(() => Failed, 5);
+            Assert.False(At("Player").activeSelf);
+            Assert.False(At("Canvas/Settlement/One more game").activeSelf);
             Assert.DoesNotContain("Exception:", Output);
+        }
+
+        [Fact]
+        public void Map4sClockOfWholeMinutesStartsAtTheMinuteBelow()
+        {
+            Play(3);
+            Assert.Equal("1:59", TextAt("Canvas/LevelFour/Condition2/Text"));
         }
 
         [Fact]
