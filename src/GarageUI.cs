@@ -489,6 +489,7 @@ public class GarageUI : MonoBehaviour
     {
         if (Data.init.GetMoney() >= carPrice)
         {
+            GameObject.Find("Garage").transform.Find("Control").Find("Buy").gameObject.SetActive(false);
             equipedButton.SetActive(true);
             Data.init.TakeMoney(carPrice);
             Data.init.GarageBuy(carID);

@@ -37,10 +37,9 @@ public class GameHolder : MonoBehaviour
         {
             System.TimeSpan ts = System.DateTime.Now - gh.localTime;
 
-            // ts.Seconds is only the seconds part, 0–59, so the period repeats every minute and a
-            // growth time above 59 can never match. The 1 s RecoverSpeed lock stops the same
-            // second from firing twice.
-            if (ts.Seconds % Read.challenge.Challenge[0].SpeedGrowthTime == 0 && addSpeed == false && ts.Seconds != 0)
+            // Every SpeedGrowthTime whole seconds of the run. The 1 s RecoverSpeed lock stops the
+            // same second from firing twice.
+            if ((int)ts.TotalSeconds % Read.challenge.Challenge[0].SpeedGrowthTime == 0 && addSpeed == false && (int)ts.TotalSeconds != 0)
             {
                 addSpeed = true;
 

@@ -89,9 +89,8 @@ namespace UnityEngine
                 if (mb.started || !mb.awoken || !Running(mb)) continue;
                 mb.started = true;
                 Call(mb, "Start");
+                Call(mb, "OnApplicationFocus", true);
             }
-            if (frame == 1)
-                foreach (MonoBehaviour mb in Behaviours()) Call(mb, "OnApplicationFocus", true);
 
             fixedTime += Time.deltaTime;
             inFixed = true;

@@ -172,6 +172,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePoliceSpeedUpAtEachSpeedGrowthTimeOfTheWholeRunTime()
+        {
+            StartRun();
+            int growth = Read.challenge.Challenge[0].SpeedGrowthTime;
+            for (int step = 1; step <= 3; step++)
+            {
+                Holder.localTime = System.DateTime.Now.AddSeconds(-growth * step - 0.2);
+                WaitFor(() => Holder.speedAddCount == step, 0.7f);
+                Run("wait 1.1");
+            }
+            Assert.Equal(3, Holder.speedAddCount);
+        }
+
+        [Fact]
         public void AWreckCountsOnceEvenWhenItsFrameHoldsSeveralPhysicsSteps()
         {
             StartRun();

@@ -97,6 +97,9 @@ namespace Tests
             Assert.Equal("97000", TextAt("GarageCanvas/Garage/Money/Text"));
             Assert.True(Data.init.GetGarageIsBuy(1002));
             Assert.Equal(1002, Data.init.GetPlayerCar());
+            Run("\"GarageCanvas/Garage/Control/Buy\" Buy");
+            Assert.False(Shown("Control/Buy"));
+            Assert.Equal(97000, Data.init.GetMoney());
 
             Run("\"GarageCanvas/Garage/Left\" LeftOrRight 0", "wait 0.6", "\"GarageCanvas/Garage/Control/Use\" Equip");
             Assert.Equal(1001, Data.init.GetPlayerCar());

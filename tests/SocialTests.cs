@@ -49,16 +49,20 @@ namespace Tests
         public void SharingSavesTheScreenshotOnceHoldsItsLockUntilFocusReturnsAndBothQuitsEndTheGame()
         {
             Boot();
-            Run("Canvas OnApplicationFocus False", "Canvas OnShareNative", "wait 0.5");
+            Run("Canvas OnShareNative", "wait 0.5", "Canvas OnShareNative", "wait 0.5", "Canvas OnConnect", "wait 0.1");
+            Assert.Equal(2, Count(Output, "Event(Takescreenshot"));
+            Assert.False(At("Canvas/Wait").activeSelf);
             string shot = Path.Combine(dataDir, "Combo.png");
             Assert.True(File.Exists(shot));
             System.DateTime written = File.GetLastWriteTimeUtc(shot);
+
+            Run("Canvas OnApplicationFocus False", "Canvas OnShareNative", "wait 0.5");
             Run("Canvas OnShareNative", "Canvas OnConnect", "wait 0.2");
-            Assert.Equal(1, Count(Output, "Event(Takescreenshot"));
+            Assert.Equal(3, Count(Output, "Event(Takescreenshot"));
             Assert.False(At("Canvas/Wait").activeSelf);
 
             Run("Canvas OnApplicationFocus True", "wait 0.2", "Canvas OnShareNative", "wait 0.5");
-            Assert.Equal(2, Count(Output, "Event(Takescreenshot"));
+            Assert.Equal(4, Count(Output, "Event(Takescreenshot"));
             Assert.Equal(written, File.GetLastWriteTimeUtc(shot));
 
             Run("Canvas OnApplicationFocus False", "Canvas OnConnect");
