@@ -277,12 +277,16 @@ public class Combo : MonoBehaviour
         GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory").gameObject.SetActive(false);
         GameObject.Find("Canvas").transform.Find("LevelFives").gameObject.SetActive(false);
         GameObject.Find("Canvas").transform.Find("Challenge Interface").gameObject.SetActive(false);
-        // After a defeat the next-level button is always hidden. The replay button is hidden only
-        // on the last level.
+        // After a defeat the next-level button is always hidden. The replay button is hidden on
+        // the last level and shown otherwise.
         GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Next Pass").gameObject.SetActive(false);
         if(UIManager.ui.totalLevelNum == level + 1)
         {
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(false);
+        }
+        else
+        {
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(true);
         }
         UIManager.ui.ClearHealth();
         UIManager.ui.CarDie();//car death

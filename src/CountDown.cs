@@ -389,6 +389,10 @@ public class CountDown : MonoBehaviour {
         {
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(false);
         }
+        else
+        {
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(true);
+        }
 
     }
 }

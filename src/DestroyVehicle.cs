@@ -271,10 +271,14 @@ public class DestroyVehicle : MonoBehaviour
         GameObject.Find("Canvas").transform.Find("LevelThree").gameObject.SetActive(false);
         UIManager.ui.joystickStatus = false;
         UIManager.ui.ClearHealth();
-        // On the last level the retry button is hidden on the fail screen.
+        // On the last level the retry button is hidden on the fail screen, otherwise shown.
         if (UIManager.ui.totalLevelNum == level + 1)
         {
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(false);
+        }
+        else
+        {
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(true);
         }
         GameObject.Find("Canvas").transform.Find("Settlement").Find("Next Pass").gameObject.SetActive(false);
         GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);

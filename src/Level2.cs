@@ -412,10 +412,15 @@ public class Level2 : MonoBehaviour
         GameObject.Find("Canvas").transform.Find("LevelTwo").transform.Find("Secondary").transform.Find("B").gameObject.SetActive(false);
         GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Next Pass").gameObject.SetActive(false);
         UIManager.ui.ClearHealth();
-        // At the last level the "One more game" option is also hidden on the failure screen.
+        // At the last level the "One more game" option is also hidden on the failure screen;
+        // otherwise it is shown.
         if (UIManager.ui.totalLevelNum == (level + 1))
         {
             GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(false);
+        }
+        else
+        {
+            GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game").gameObject.SetActive(true);
         }
         UIManager.ui.CarDie();
     }

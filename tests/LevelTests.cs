@@ -21,6 +21,12 @@ namespace Tests
             PlayerPrefs.SetString("LevelList", "1001:true:0,1002:true:0,1003:true:0,1004:true:0,1005:true:0,1006:true:0");
             Boot();
             change?.Invoke(ReadLevel.level.Level[index]);
+            Open(index);
+        }
+
+        /// <summary>Plays the level through its note, from the main menu.</summary>
+        void Open(int index)
+        {
             Run("Canvas/Main/MainPart/Shaoguan Click", "wait 0.3", Content + "[" + index + "]/One\" Click",
                 "\"Canvas/Level/LevelNote/Play\" Click", "Canvas LevelLoad", "Canvas StartLevel", "wait 0.3");
         }
@@ -196,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Map6IsTheLastLevelItsWinOffersNeitherNextNorRetryAndItsClockFailsIt()
+        public void Map6IsTheLastLevelItsWinOffersNeitherNextNorRetryAndItsClockFailsItButAnotherLevelsFailOffersRetry()
         {
             PlayerPrefs.SetInt("CurrentLevel", 6);
             Play(5, level => Task(level, 1, 2));
@@ -214,6 +220,12 @@ namespace Tests
             Assert.False(At("Player").activeSelf);
             Assert.False(At("Canvas/Settlement/One more game").activeSelf);
             Assert.DoesNotContain("Exception:", Output);
+
+            Run("\"Canvas/Settlement/Home\" Click", "Canvas Restart", "wait 1");
+            Task(ReadLevel.level.Level[3], 1, 2);
+            Open(3);
+            WaitFor(() => Failed, 5);
+            Assert.True(At("Canvas/Settlement/One more game").activeSelf);
         }
 
         [Fact]
@@ -236,8 +248,7 @@ namespace Tests
 
             Run("\"Canvas/Settlement/Home\" Click", "Canvas Restart", "wait 1");
             Task(ReadLevel.level.Level[3], 1, 2);
-            Run("Canvas/Main/MainPart/Shaoguan Click", "wait 0.3", Content + "[3]/One\" Click",
-                "\"Canvas/Level/LevelNote/Play\" Click", "Canvas LevelLoad", "Canvas StartLevel");
+            Open(3);
             Assert.Equal("0/6", TextAt("Canvas/LevelFour/Condition2/Timer"));
             WaitFor(() => Failed, 5);
             Assert.Equal(300, Data.init.GetMoney());
