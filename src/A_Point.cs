@@ -58,9 +58,10 @@ public class A_Point : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (isspeed)
+        if (isspeed && GameObject.Find("Player") != null)
         {
-            // Looked up by the name "Player", unlike the tag lookup used elsewhere.
+            // Looked up by the name "Player", unlike the tag lookup used elsewhere; a player
+            // deactivated after the level ends is not found.
             GameObject.Find("Player").gameObject.GetComponent<Player>().playeSpeed = 0f;
         }
             if (GameObject.FindWithTag("Player") == null)

@@ -187,7 +187,7 @@ public class DestroyVehicle : MonoBehaviour
                 // Fail is called here when the adjustment takes the clock to or below zero, but it
                 // ends with StopAllCoroutines, which stops this coroutine at its next yield, so
                 // the rest of this tick still runs once.
-                if (min + seconds <= -timeR)
+                if (min * 60 + seconds <= 0)
                 {
                     Fail();
                 }

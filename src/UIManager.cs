@@ -1335,7 +1335,8 @@ public class UIManager : MonoBehaviour
         // two in Health-2, healthCount 6.
         healthCount = num - 1;
         health = new GameObject[num];
-        healthCache = new GameObject[num];
+        // Kept so the next InitHealth destroys these pips, even without ClearHealth first.
+        healthCache = health;
         for (int i = 0; i < num; i++)
         {
             if (i < 5)

@@ -35,16 +35,6 @@ namespace Tests
             return "\"Car/" + car.name + "[" + same.IndexOf(car) + "]\"";
         }
 
-        static int Pips()
-        {
-            Transform part = At("Canvas/Challenge Interface/HealthPart").transform;
-            int count = 0;
-            for (int i = 0; i < part.childCount; i++)
-                for (int j = 0; j < part.GetChild(i).childCount; j++)
-                    if (part.GetChild(i).GetChild(j).gameObject) count++;
-            return count;
-        }
-
         static GameObject Drop(System.Func<Track, GameObject> which)
         {
             GameObject prefab = which(Resources.Load<GameObject>("Model/Car_2001").GetComponent<Track>());

@@ -67,5 +67,16 @@ namespace Tests
         }
 
         protected static string TextAt(string path) { return At(path).GetComponent<Text>().text; }
+
+        /// <summary>The health pips the HUD shows.</summary>
+        protected static int Pips()
+        {
+            Transform part = At("Canvas/Challenge Interface/HealthPart").transform;
+            int count = 0;
+            for (int i = 0; i < part.childCount; i++)
+                for (int j = 0; j < part.GetChild(i).childCount; j++)
+                    if (part.GetChild(i).GetChild(j).gameObject) count++;
+            return count;
+        }
     }
 }

@@ -149,6 +149,7 @@ namespace Tests
             Assert.False(At("Canvas/Settlement").activeSelf);
             Assert.True(At("Canvas/LevelOne").activeSelf);
             Assert.True(At("Player").activeSelf);
+            Assert.Equal(Holder.playerHealth, Pips());
 
             Holder.playerCHealth = 1;
             WaitFor(() => Cars().Count > 0, 6);
@@ -233,6 +234,23 @@ namespace Tests
         {
             Play(3);
             Assert.Equal("1:59", TextAt("Canvas/LevelFour/Condition2/Text"));
+            At("Main Camera").GetComponent<DestroyVehicle>().timeR = -30;
+            WaitFor(() => TextAt("Canvas/LevelFour/Condition2/Text") == "1:28", 2);
+            Assert.False(Failed);
+        }
+
+        [Fact]
+        public void Map4sPoliceChaseOnAfterItsWinAndAWreckThenIsNoError()
+        {
+            Play(3, level => Task(level, 0, 1));
+            Wreck(1);
+            WaitFor(() => { Enemy.generic_point.timer = 100; return Cars().Count == 6; }, 5);
+            Run("enter \"Safe(Clone)\" Player");
+            Assert.True(Victory);
+            Holder.playerCHealth = 1;
+            Run("hit Player \"Car/" + Cars()[0].name + "\"", "wait 0.2");
+            Assert.False(At("Player").activeSelf);
+            Assert.DoesNotContain("Exception:", Output);
         }
 
         [Fact]
