@@ -77,9 +77,9 @@ public class Level_AD : MonoBehaviour
                         GameObject.Find("Canvas").transform.Find("Countdown").GetComponent<AudioSource>().Stop();
                     }
                 }
-                // Zero ends the countdown. Clearing start first stops later frames from calling
-                // StartLevelGame again.
-                if (ERE.Seconds == 0)
+                // Zero, or a deadline already passed while the app was away, ends the countdown.
+                // Clearing start first stops later frames from calling StartLevelGame again.
+                if (ERE.Seconds <= 0)
                 {
                     start = false;
                     GameObject.Find("Canvas").GetComponent<UIManager>().StartLevelGame();

@@ -72,9 +72,8 @@ public class UAdmobAds : MonoBehaviour
     {
         if (!this.bVideoLoad)
         {
-            // A request is sent only when the index has changed, either after a failure advanced
-            // it or after a reset set LastVideoAdsIndex to -1. With a single id, a failure leaves
-            // the index at 0, so nothing more is requested until an ad is closed.
+            // A request is sent only when LastVideoAdsIndex differs from the index: a failure or
+            // a reset sets it to -1, so with a single id a failure requests that id again.
             if (this.LastVideoAdsIndex != this.VideoLoadIndex)
             {
                 this.LastVideoAdsIndex = this.VideoLoadIndex;
@@ -119,6 +118,7 @@ public class UAdmobAds : MonoBehaviour
     private void VideoAdsFailedToLoad()
     {
         this.RequestVideoAdsTimes = UAdmobAds.NoneTime;
+        this.LastVideoAdsIndex = -1;
         this.SafeIndexLoop();
     }
 

@@ -145,11 +145,10 @@ public class UFacebookAds : MonoBehaviour
     public void LoadRewardedVideo(string Adsid)
     {
         this.statusLabel = "Loading rewardedVideo ad...";
-        this.rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid);
         AudienceNetwork.RewardData rewardData = new AudienceNetwork.RewardData();
         rewardData.UserId = "USER_ID";
         rewardData.Currency = "REWARD_ID";
-        AudienceNetwork.RewardedVideoAd rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid, rewardData);
+        this.rewardedVideoAd = new AudienceNetwork.RewardedVideoAd(Adsid, rewardData);
         this.rewardedVideoAd.Register(base.gameObject);
         // All callbacks are assigned before LoadAd is called.
         this.rewardedVideoAd.RewardedVideoAdDidLoad = delegate

@@ -25,9 +25,7 @@ namespace AudienceNetwork
         GameObject owner;
         bool loaded, disposed;
 
-        public RewardedVideoAd(string placementId) { this.placementId = placementId; }
-
-        public RewardedVideoAd(string placementId, RewardData rewardData) : this(placementId) { }
+        public RewardedVideoAd(string placementId, RewardData rewardData) { this.placementId = placementId; }
 
         public FBRewardedVideoAdBridgeCallback RewardedVideoAdDidLoad { get; set; }
         public FBRewardedVideoAdBridgeErrorCallback RewardedVideoAdDidFailWithError { get; set; }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GoogleMobileAds.Api;
+using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -151,6 +153,32 @@ namespace Tests
             Assert.False(At("Canvas/Countdown").activeSelf);
             Run("wait 1.2");
             Assert.True(At("Canvas/LevelOne/Play").GetComponent<Button>().interactable);
+
+            // The app was away while the countdown ran, so its deadline has passed.
+            Run("\"Canvas/LevelOne/Play\" Click_Button");
+            WaitFor(() => At("Canvas/Countdown3").activeSelf, 2);
+            typeof(Level_AD).GetField("time", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(At("Canvas").GetComponent<Level_AD>(), System.DateTime.Now.AddSeconds(-3));
+            WaitFor(() => Time.timeScale == 1, 1);
+        }
+
+        [Fact]
+        public void WithOneAdMobVideoUnitAFailedLoadIsRequestedAgain()
+        {
+            string[] units = SDKContent.AdmobAds_Videoid;
+            SDKContent.AdmobAds_Videoid = new[] { units[0] };
+            try
+            {
+                Program.Start();
+                RewardBasedVideoAd.NoFill = true;
+                WaitFor(() => Output.Contains("HandleRewardBasedVideoFailedToLoad"), 5);
+                RewardBasedVideoAd.NoFill = false;
+                WaitFor(() => Output.Contains("HandleRewardBasedVideoLoaded"), 2);
+            }
+            finally
+            {
+                SDKContent.AdmobAds_Videoid = units;
+            }
         }
 
         [Fact]
