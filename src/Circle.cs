@@ -53,7 +53,8 @@ public class Circle : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        // Drains the fill once every tracked enemy is gone, even with nothing left in the trigger.
+        Updatelist();
     }
 
     void OnTriggerEnter(Collider other)
@@ -128,14 +129,15 @@ public class Circle : MonoBehaviour
         // The fill drains only when every tracked entry has become null, meaning all tracked
         // enemies were destroyed.
         Maxlist = list.Count;
-        for (int i = 0; i < list.Count; i++)
+        ListAmount = 0;
+        // Walks back from the end, so removing at i skips no entry.
+        for (int i = list.Count - 1; i >= 0; i--)
         {
             if (list[i] == null)
             {
                 ListAmount++;
+                change = true;
                 Destroy(list[i]);
-                // Removing at i shifts the next entry into place i, which is then skipped until
-                // the next call.
                 list.RemoveAt(i);
             }
         }

@@ -202,18 +202,15 @@ public class Enemy : MonoBehaviour
                             p = 0;
                         }
 
-                        // Rolls are split 30/25/25/20 across the four transfer types. The loop
-                        // ends as soon as a roll hits a type whose quota is full, so a spawn can
-                        // still use temp from an earlier roll or 0.
+                        // Rolls are split 30/25/25/20 across the four transfer types. A roll that
+                        // hits a type whose quota is full rolls again, so each spawn takes one
+                        // type that still has quota.
                         if (p < 30)
                         {
                             if (TransNum1 < Read.challenge.Challenge[0].PoliceCarID[b].Transfer[0].NUM)
                             {
                                 temp = 0;
                                 TransNum1 = TransNum1 + 1;
-                            }
-                            else
-                            {
                                 tryGetNum = true;
                             }
                         }
@@ -223,9 +220,6 @@ public class Enemy : MonoBehaviour
                             {
                                 temp = 1;
                                 TransNum2 = TransNum2 + 1;
-                            }
-                            else
-                            {
                                 tryGetNum = true;
                             }
                         }
@@ -235,9 +229,6 @@ public class Enemy : MonoBehaviour
                             {
                                 temp = 2;
                                 TransNum3 = TransNum3 + 1;
-                            }
-                            else
-                            {
                                 tryGetNum = true;
                             }
                         }
@@ -247,9 +238,6 @@ public class Enemy : MonoBehaviour
                             {
                                 temp = 3;
                                 TransNum4 = TransNum4 + 1;
-                            }
-                            else
-                            {
                                 tryGetNum = true;
                             }
                         }
@@ -291,11 +279,11 @@ public class Enemy : MonoBehaviour
                     TransNum4 = 0;
                 }
 
-                // After YcleNum completed cycles, a restarts at 1, not 0, and b moves to the next
-                // group, clamped to the last one.
+                // After YcleNum completed cycles, a restarts at 0 and b moves to the next group,
+                // clamped to the last one.
                 if (a == Read.challenge.Challenge[0].PoliceCarID[b].YcleNum)
                 {
-                    a = 1;
+                    a = 0;
                     b = b + 1;
 
                     if (b >= Read.challenge.Challenge[0].PoliceCarID.Count - 1)

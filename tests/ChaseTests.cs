@@ -152,6 +152,11 @@ namespace Tests
             Run("wait 0.3");
             Assert.Equal(7, Cars().Count);
 
+            // The group's first cycle of ten spawns takes each type as many times as its NUM.
+            Holder.localTime = System.DateTime.Now.AddSeconds(-181);
+            WaitFor(() => { spawner.timer = 100; return Cars().Count == 10; }, 3);
+            Assert.Equal(new[] { 5, 3, 1, 1 }, new[] { "2001", "2002", "2003", "2004" }.Select(id => Cars().Count(c => c.name == "Car_" + id + "(Clone)")));
+
             Assert.Equal(1, spawner.stage);
             WaitFor(() =>
             {
@@ -159,6 +164,25 @@ namespace Tests
                 foreach (GameObject car in Cars()) car.GetComponent<Track>().health = 0;
                 return spawner.stage == 2;
             }, 20);
+        }
+
+        [Fact]
+        public void TheWarningRingFillsAsPoliceCloseInAndEmptiesOnceTheyAreWrecked()
+        {
+            StartRun();
+            WaitFor(() => { Enemy.generic_point.timer = 100; return Cars().Count == 2; }, 5);
+            GameObject a = Cars()[0], b = Cars()[1];
+            Run("enter Player " + PathOf(a), "enter Player " + PathOf(b));
+            a.transform.position = Player.transform.position + new Vector3(0, 0, 1);
+            Run("stay Player " + PathOf(a));
+            Assert.True(At("Player/Warning").activeSelf);
+            Assert.Equal(1f, At("Player/Warning/Circle").GetComponent<Image>().fillAmount);
+
+            a.GetComponent<Track>().health = 0;
+            b.GetComponent<Track>().health = 0;
+            WaitFor(() => !a && !b, 2);
+            WaitFor(() => !At("Player/Warning").activeSelf, 3);
+            Assert.Equal(0f, At("Player/Warning/Circle").GetComponent<Image>().fillAmount);
         }
 
         [Fact]
