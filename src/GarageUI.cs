@@ -36,20 +36,19 @@ public class GarageUI : MonoBehaviour
         carNum = GetVehicle.GetVehicle_table.Vehicle.Count;
         transform.Find("Garage").Find("Money").Find("Text").GetComponent<Text>().text = Data.init.GetMoney().ToString();
         //初始化場景內汽車
+        GameObject carScroll = GameObject.Find("Car").transform.Find("Viewport").Find("Content").gameObject;
         if(carNum > 3)
         {
-            GameObject carScroll = GameObject.Find("Car").transform.Find("Viewport").Find("Content").gameObject;
             // Three cards fit in the viewport width, and each extra card adds 240 units. For
             // example, 5 cars give viewport width + 480.
             carScroll.GetComponent<RectTransform>().sizeDelta = new Vector2(GameObject.Find("Car").GetComponent<RectTransform>().rect.width + (carNum - 3) * 240, 0);
-            // carInfo is only created when there are more than three cars. With three or fewer,
-            // ScrollView and LeftOrRight read a null array.
-            carInfo = new GameObject[carNum];
-            for (int i = 0; i < carNum; i++)
-            {
-                carInfo[i] = Instantiate(carScrollPrefab, carScroll.transform);
-                carInfo[i].transform.Find("Background").Find("CarView").GetComponent<Image>().sprite = Resources.Load<Sprite>(GetVehicle.GetVehicle_table.Vehicle[i].ICON);
-            }
+        }
+        // Every car gets its card, so ScrollView and LeftOrRight have one for each.
+        carInfo = new GameObject[carNum];
+        for (int i = 0; i < carNum; i++)
+        {
+            carInfo[i] = Instantiate(carScrollPrefab, carScroll.transform);
+            carInfo[i].transform.Find("Background").Find("CarView").GetComponent<Image>().sprite = Resources.Load<Sprite>(GetVehicle.GetVehicle_table.Vehicle[i].ICON);
         }
         int index = Random.Range(0, 5);
         // Always shows the first background. The random index above is not used.

@@ -78,6 +78,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AThreeCarTableStillShowsACardPerCarAndBrowses()
+        {
+            Boot();
+            GetVehicle.GetVehicle_table.Vehicle.RemoveAt(3);
+            Run("Canvas OpenGarage", "wait 1");
+            Assert.Equal(3, At("GarageCanvas/Car/Viewport/Content").transform.childCount);
+            Assert.InRange(Card(0).position.x, -5f, 5f);
+            Run("\"GarageCanvas/Garage/Right\" LeftOrRight 1", "wait 0.6");
+            Assert.InRange(Card(1).position.x, -5f, 5f);
+            Assert.Equal("3000", TextAt("GarageCanvas/Garage/Control/Buy/Acquire"));
+        }
+
+        [Fact]
         public void CarsAreBoughtInTableOrderWithEnoughMoneyAndTheEquippedOneIsDrivenNext()
         {
             OpenGarage();
