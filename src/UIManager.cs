@@ -137,7 +137,7 @@ public class UIManager : MonoBehaviour
     {
         float loadingValue = 0;
         // The whole car run repeats until all four load flags are false and the bar has passed
-        // 100. If any flag stays true, the loading screen loops forever.
+        // 100. While a flag stays true, the loading screen waits a frame each pass.
         while (isVehicleLoad || isPlayerLoad || isLanguageLoad || isLevelLoad || loadingValue < 100)
         {
             print("加载中");
@@ -190,6 +190,8 @@ public class UIManager : MonoBehaviour
                 transform.Find("Loading").Find("CopsCar").GetComponent<RectTransform>().transform.position = copsIMG;
                 yield return new WaitForSeconds(0.001f);
             }
+            // Later passes find both cars past 1500 and the bar done, so this is their only wait.
+            yield return null;
         }
         // LoadScene only switches scenes at the end of the frame, so the lines below still run in
         // the loading scene. That is why there is a half-second wait before looking up main-menu

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,20 @@ namespace Tests
             Assert.Equal("4", TextAt("Canvas/Main/Money/MoneyText1"));
             Assert.Equal("1", TextAt("Canvas/Main/Money/MoneyText4"));
             Assert.DoesNotContain("Exception:", Output);
+        }
+
+        [Fact]
+        public void TheLoadingScreenWaitsForATableStillLoadingWhenItsBarIsFull()
+        {
+            Program.Start();
+            WaitFor(() => !At("Canvas/LogoBG").activeSelf, 10);
+            UIManager manager = At("Canvas").GetComponent<UIManager>();
+            manager.isLanguageLoad = true;
+            Task frames = Task.Run(() => Run("wait 4"));
+            Assert.True(frames.Wait(System.TimeSpan.FromSeconds(10)), "the game froze");
+            Assert.True(At("Canvas/Loading").activeSelf);
+            manager.isLanguageLoad = false;
+            WaitFor(() => At("Canvas/Main").activeSelf && !At("Canvas/Loading").activeSelf, 5);
         }
     }
 }
