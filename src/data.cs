@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -425,9 +426,9 @@ public class Data : MonoBehaviour
 
                     for (int j = 0; j < Temp.Length - 2; j++)
                     {
-                        // float.Parse follows the current culture; values written with a comma
-                        // decimal separator would be split wrongly by the ":" and "," separators.
-                        Temp2[j] = float.Parse(Temp[j + 2]);
+                        // Values are written and read with the invariant culture's "." decimal
+                        // separator, which the ":" and "," separators leave whole.
+                        Temp2[j] = float.Parse(Temp[j + 2], CultureInfo.InvariantCulture);
                     }
 
                     return Temp2;
@@ -458,11 +459,11 @@ public class Data : MonoBehaviour
             {
                 if (Data[i].Contains("false"))
                 {
-                    Data[i] = Data[i].Replace("false", "true:" + v1 + ":" + v2 + ":" + v3 + ":" + v4);
+                    Data[i] = Data[i].Replace("false", string.Format(CultureInfo.InvariantCulture, "true:{0}:{1}:{2}:{3}", v1, v2, v3, v4));
                 }
                 else
                 {
-                    Data[i] = id.ToString() + ":true:" + v1 + ":" + v2 + ":" + v3 + ":" + v4;
+                    Data[i] = id.ToString() + string.Format(CultureInfo.InvariantCulture, ":true:{0}:{1}:{2}:{3}", v1, v2, v3, v4);
                 }
             }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,19 @@ namespace Tests
 
             data.InitUpgradeList(new[] { 1001, 1002, 1003 });
             Assert.Equal("1001:false,1002:true:2:1:0.5:0,1003:false", PlayerPrefs.GetString("UpgradeList"));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                data.UpgradeCar(1003, 1, 0, 0.1f, 0);
+                Assert.Equal(new[] { 1f, 0f, 0.1f, 0f }, data.GetUpgradeInfo(1003));
+                Assert.Equal(new[] { 2f, 1f, 0.5f, 0f }, data.GetUpgradeInfo(1002));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
