@@ -229,13 +229,13 @@ public class PickUp : MonoBehaviour {
         // animation started.
         for (int i = count; i > 0; i--) {
             for (int j = 0; j < 20; j++) {
-                // If the icon array has shrunk since the animation began, the icon's scale is set
-                // back to 1 and that icon's pulse ends early.
+                // If the icon array has shrunk since the animation began, the icon that now stands
+                // i from its end has its scale set back to 1 and that icon's pulse ends early.
                 if (UIManager.ui.health.Length < healthValue) {
-                    Vector3 resetScale = UIManager.ui.health[healthValue - i + 1].transform.localScale;
+                    Vector3 resetScale = UIManager.ui.health[UIManager.ui.health.Length - i].transform.localScale;
                     resetScale.x = 1;
                     resetScale.y = 1;
-                    UIManager.ui.health[healthValue - i + 1].transform.localScale = resetScale;
+                    UIManager.ui.health[UIManager.ui.health.Length - i].transform.localScale = resetScale;
                     break;
                 } else {
                     Vector3 scale = UIManager.ui.health[healthValue - i].transform.localScale;
