@@ -6,9 +6,9 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class CameraEffect : MonoBehaviour
 {
-    public float lerpLevel { get; private set; }
-    public Texture flickerTexture { get; private set; }
-    public Color flickerColor { get; private set; }
+    public float lerpLevel;
+    public Texture flickerTexture;
+    public Color flickerColor;
     public Material curMaterial { get; private set; }
 
     Shader curShader;
@@ -33,6 +33,16 @@ public class CameraEffect : MonoBehaviour
                 curMaterial.hideFlags = HideFlags.HideAndDontSave;
             }
             return curMaterial;
+        }
+    }
+
+    void OnDisable()
+    {
+        // The hidden material is not kept by the scene, so it goes with the component; the
+        // material getter makes a new one when the effect runs again.
+        if (curMaterial)
+        {
+            DestroyImmediate(curMaterial);
         }
     }
 

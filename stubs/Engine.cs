@@ -283,7 +283,7 @@ namespace UnityEngine
             destroys.Add((obj, Time.time + t));
         }
 
-        static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj)
         {
             if (obj == null) return;
             if (obj is GameObject go)
