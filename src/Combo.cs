@@ -131,9 +131,9 @@ public class Combo : MonoBehaviour
                     GameObject.Find("Canvas").transform.Find("LevelFives").transform.Find("Destroy5").Find("Image (1)").GetComponent<Image>().sprite = tishi[(num / 10)];
                     GameObject.Find("Canvas").transform.Find("LevelFives").transform.Find("Destroy5").Find("Image (2)").GetComponent<Image>().sprite = tishi[(num % 10)];
                 }
-                // When num > 0, which always holds right after the increment, Num is started twice
-                // here. Each run waits 3 seconds, stops the animation and sets num back to 0.
-                StartCoroutine("Num");
+                // The previous combo's Num is stopped, so only the run started below waits its 3
+                // seconds, then stops the animation and sets num back to 0.
+                StopCoroutine("Num");
             }
             StartCoroutine("Num");
             comboTotalText.text = (totalComboNum).ToString() + " / " + totalComboNum_.ToString();

@@ -320,9 +320,8 @@ public class DestroyVehicle : MonoBehaviour
                         GameObject.Find("Canvas").transform.Find("LevelThree").transform.Find("Destroy3").Find("Image (1)").GetComponent<Image>().sprite = tishi[num / 10];
                         GameObject.Find("Canvas").transform.Find("LevelThree").transform.Find("Destroy3").Find("Image (2)").GetComponent<Image>().sprite = tishi[num % 10];
                     }
-                    // Each kill starts another Num coroutine, and every one of them resets num
-                    // three seconds after its own kill, so the combo can be cut short by an
-                    // earlier kill's timer.
+                    // Each kill restarts Num, so num is reset three seconds after the latest kill.
+                    StopCoroutine("Num");
                     StartCoroutine("Num");
                 }
                 else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_4"))
@@ -340,6 +339,7 @@ public class DestroyVehicle : MonoBehaviour
                         GameObject.Find("Canvas").transform.Find("LevelFour").transform.Find("Destroy4").Find("Image (1)").GetComponent<Image>().sprite = tishi[num / 10];
                         GameObject.Find("Canvas").transform.Find("LevelFour").transform.Find("Destroy4").Find("Image (2)").GetComponent<Image>().sprite = tishi[num % 10];
                     }
+                    StopCoroutine("Num");
                     StartCoroutine("Num");
                 }
             }

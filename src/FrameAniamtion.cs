@@ -34,7 +34,8 @@ public class FrameAniamtion : MonoBehaviour
         {
             if (clockwise)
             {
-                if (i == 0)
+                // Wraps to the last sprite after the first one.
+                if (i < 0)
                 {
                     i = bg.Length - 1;
                 }

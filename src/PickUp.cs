@@ -86,7 +86,7 @@ public class PickUp : MonoBehaviour {
             GameObject.Find("Player").gameObject.GetComponent<Player>().playeSpeed = GameObject.Find("Player").gameObject.GetComponent<Player>().playeSpeed + GameObject.Find("Player").gameObject.GetComponent<Player>().playeSpeed * 0.2f;
             GameObject.FindWithTag("PlayerModel").transform.Find("AddSpeed").gameObject.SetActive(true);
             GameObject.FindWithTag("PlayerModel").transform.Find("AddSpeed").GetComponent<ParticleSystem>().Play();
-            GameObject.FindWithTag("jiasu").transform.Find("P_jiasu").gameObject.SetActive(false);
+            other.transform.Find("P_jiasu").gameObject.SetActive(false);
             // Restarting the coroutine by name resets the five-second timer, so back-to-back
             // boosts end five seconds after the last one.
             StopCoroutine("AddSpeed");
@@ -105,15 +105,14 @@ public class PickUp : MonoBehaviour {
             GameObject.Find("Player").transform.Find("Warning/BigCircle").gameObject.SetActive(false);
             GameObject.Find("Player").transform.Find("InvictusEffect").gameObject.SetActive(true);    
             GameObject.Find("Player").transform.Find("InvictusEffect").GetComponent<ParticleSystem>().Play();
-            // This hides P_wudi under the first object FindWithTag returns for this tag, which can
-            // be a different object from the one the player touched.
-            GameObject.FindWithTag("wudi").transform.Find("P_wudi").gameObject.SetActive(false);
+            // Hides the effect of the pickup the player touched.
+            other.transform.Find("P_wudi").gameObject.SetActive(false);
             // The restart by name resets the five-second invincibility window on each pickup.
             StopCoroutine("Invincible");
             StartCoroutine("Invincible");
             Destroy (other.gameObject, 2f);
         } else if (other.gameObject.tag == "small") {
-            GameObject.FindWithTag("small").transform.Find("P_hudun01").gameObject.SetActive(false);
+            other.transform.Find("P_hudun01").gameObject.SetActive(false);
             if (Data.init.GetSound () == 1) {
                 other.gameObject.GetComponent<AudioSource> ().Play ();
 
@@ -136,7 +135,7 @@ public class PickUp : MonoBehaviour {
             }
 
         } else if (other.gameObject.tag == "middle") {
-            GameObject.FindWithTag("middle").transform.Find("P_hudun02").gameObject.SetActive(false);
+            other.transform.Find("P_hudun02").gameObject.SetActive(false);
             if (Data.init.GetSound () == 1) {
                 other.gameObject.GetComponent<AudioSource> ().Play ();
             }
@@ -163,7 +162,7 @@ public class PickUp : MonoBehaviour {
 
             }
         } else if (other.gameObject.tag == "most") {
-            GameObject.FindWithTag("most").transform.Find("P_hudun03").gameObject.SetActive(false);
+            other.transform.Find("P_hudun03").gameObject.SetActive(false);
 
             if (Data.init.GetSound () == 1) {
                 other.gameObject.GetComponent<AudioSource> ().Play ();

@@ -346,9 +346,9 @@ public class Player : MonoBehaviour
 			else if (GameObject.Find("Canvas").GetComponent<GameHolder>().playerCHealth <= 0)
 			{
 				// The screenshot waits for the end of the frame. In MainScene it also finishes the
-				// game-over, so it must start before the player object is deactivated here in that
-				// scene.
-				StartCoroutine("ScreenShot");
+				// game-over; it runs on the Canvas, because the other scenes deactivate the player
+				// below, which would stop it there.
+				UIManager.ui.StartCoroutine(ScreenShot());
 				if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene"))
 				{
 					GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(value: false);

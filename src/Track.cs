@@ -274,26 +274,30 @@ public class Track : MonoBehaviour
             Destroy(Instantiate(moneyDrop, new Vector3(transform.position.x, transform.position.y + 0.58f, transform.position.z), Quaternion.Euler(0, -90, 90)), 15f);
         }
         else if (randomNumber < r2) {
-            Destroy(Instantiate(jiasuDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity), 15f);
-            // The particle lookup finds the first object with that tag, not necessarily the drop
-            // just spawned, and throws if none exists.
-            GameObject.FindWithTag("jiasu").transform.Find("P_jiasu").gameObject.GetComponent<ParticleSystem>().Play();
+            // The particles of the drop just spawned are played.
+            GameObject drop = Instantiate(jiasuDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Destroy(drop, 15f);
+            drop.transform.Find("P_jiasu").gameObject.GetComponent<ParticleSystem>().Play();
         }
         else if (randomNumber < r3) {
-            Destroy(Instantiate(wudiDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity), 15f);
-            GameObject.FindWithTag("wudi").transform.Find("P_wudi").gameObject.GetComponent<ParticleSystem>().Play();
+            GameObject drop = Instantiate(wudiDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Destroy(drop, 15f);
+            drop.transform.Find("P_wudi").gameObject.GetComponent<ParticleSystem>().Play();
         }
         else if (randomNumber < r4) {
-            Destroy(Instantiate(smallDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity), 15f);
-            GameObject.FindWithTag("small").transform.Find("P_hudun01").gameObject.GetComponent<ParticleSystem>().Play();
+            GameObject drop = Instantiate(smallDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Destroy(drop, 15f);
+            drop.transform.Find("P_hudun01").gameObject.GetComponent<ParticleSystem>().Play();
         }
         else if (randomNumber < r5) {
-            Destroy(Instantiate(middleDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity), 15f);
-            GameObject.FindWithTag("middle").transform.Find("P_hudun02").gameObject.GetComponent<ParticleSystem>().Play();
+            GameObject drop = Instantiate(middleDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Destroy(drop, 15f);
+            drop.transform.Find("P_hudun02").gameObject.GetComponent<ParticleSystem>().Play();
         }
         else if (randomNumber < r6) {
-            Destroy(Instantiate(mostDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity), 15f);
-            GameObject.FindWithTag("most").transform.Find("P_hudun03").gameObject.GetComponent<ParticleSystem>().Play();
+            GameObject drop = Instantiate(mostDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+            Destroy(drop, 15f);
+            drop.transform.Find("P_hudun03").gameObject.GetComponent<ParticleSystem>().Play();
         }
 
         

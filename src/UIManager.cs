@@ -374,7 +374,7 @@ public class UIManager : MonoBehaviour
             Vector3 text = transform.Find("Main").Find("Money").Find("MoneyText" + i).transform.localPosition;
 
             bool mutex = false;
-            if (transform.Find("Main").Find("Money").Find("MoneyText" + i).GetComponent<Text>().text != getMoney.Substring(length - i, 1))
+            if (transform.Find("Main").Find("Money").Find("MoneyText" + i).GetComponent<Text>().text != getMoney.Substring(getMoney.Length - i, 1))
             {
                 while (mutex == false)
                 {
@@ -384,7 +384,7 @@ public class UIManager : MonoBehaviour
                     {
                         text.y = -57;
                         transform.Find("Main").Find("Money").Find("MoneyText" + i).transform.localPosition = text;
-                        ChangeMoneyText(i, getMoney.Substring(length - i, 1));
+                        ChangeMoneyText(i, getMoney.Substring(getMoney.Length - i, 1));
                     }
                     if (text.y == -2)
                     {
@@ -420,7 +420,7 @@ public class UIManager : MonoBehaviour
         }
         for (int i = 1; i <= length; i++)
         {
-            ChangeMoneyText(i, Data.init.GetMoney().ToString().Substring(length - i, 1));
+            ChangeMoneyText(i, moeny.Substring(moeny.Length - i, 1));
         }
     }
     //改变现金的图像
