@@ -172,6 +172,7 @@ public class ComboEffects : MonoBehaviour
         //用于存储截图的地址
         string destination = System.IO.Path.Combine(Application.persistentDataPath, "Combo.png");
         System.IO.File.WriteAllBytes(destination, tex.EncodeToPNG());
+        Destroy(tex);
     }
 
 

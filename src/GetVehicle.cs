@@ -51,6 +51,7 @@ public class GetVehicle : MonoBehaviour
 
         yield return load_type;
         content = load_type.text;
+        load_type.Dispose();
 
         GetVehicle_table = JsonUtility.FromJson<Vehicles_returns>(content);
         // The ID list seeds the owned-car and upgrade records, so each table vehicle has an entry

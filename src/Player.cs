@@ -520,6 +520,7 @@ public class Player : MonoBehaviour
 		texture2D.Apply();
 		string destination = Path.Combine(Application.persistentDataPath, "Combo.png");
 		File.WriteAllBytes(destination, texture2D.EncodeToPNG());
+		UnityEngine.Object.Destroy(texture2D);
 		if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene"))
 		{
 			GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(value: false);

@@ -86,6 +86,7 @@ public class Share : MonoBehaviour
 
             //3存储截屏图片
             File.WriteAllBytes(destination, tex.EncodeToPNG());
+            Destroy(tex);
         }
         // Gives the file write time to finish before it is read back.
         yield return new WaitForSeconds(0.3f);
@@ -108,6 +109,8 @@ public class Share : MonoBehaviour
             // insertImage stores the bitmap in the gallery and returns a content URI string, which
             // the share intent needs in place of a private file path.
             string path = new AndroidJavaClass("android.provider.MediaStore$Images$Media").CallStatic<string>("insertImage", currentActivity.Call<AndroidJavaObject>("getContentResolver"), bitmap, picture.name, string.Empty);
+            Destroy(picture);
+            www.Dispose();
             AndroidJavaObject uri = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", path);
 
 

@@ -787,6 +787,7 @@ public class UIManager : MonoBehaviour
         while (!www.isDone)
             yield return null;
         transform.Find("End Interface").Find("Share Image").GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);
+        www.Dispose();
     }
     #endregion
 

@@ -4,9 +4,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, System.IDisposable
     {
-        readonly byte[] bytes;
+        byte[] bytes;
         readonly string path;
         readonly int startFrame;
         Texture2D decoded;
@@ -28,5 +28,8 @@ namespace UnityEngine
         {
             get { return decoded ?? (decoded = bytes == null ? null : Texture2D.Decode(bytes, Path.GetFileNameWithoutExtension(path))); }
         }
+
+        /// <summary>Lets go of the bytes read; a texture already taken stays.</summary>
+        public void Dispose() { bytes = null; }
     }
 }
