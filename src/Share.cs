@@ -71,23 +71,19 @@ public class Share : MonoBehaviour
                 destination = Path.Combine(Application.persistentDataPath, "Combo.png");
                 break;
         }
-        // An existing Combo.png is reused as is, so later shares send the first screenshot taken
-        // rather than the current screen.
-        if (!File.Exists(destination))
-        {
-            // 1 创建图片数据文件
-            int width = Screen.width;
-            int height = Screen.height;
-            Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
+        // Each share captures the current screen anew and writes it over the last Combo.png.
+        // 1 创建图片数据文件
+        int width = Screen.width;
+        int height = Screen.height;
+        Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-            // 2. 边长渲染边存储图片 render ahead
-            tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
-            tex.Apply();
+        // 2. 边长渲染边存储图片 render ahead
+        tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+        tex.Apply();
 
-            //3存储截屏图片
-            File.WriteAllBytes(destination, tex.EncodeToPNG());
-            Destroy(tex);
-        }
+        //3存储截屏图片
+        File.WriteAllBytes(destination, tex.EncodeToPNG());
+        Destroy(tex);
         // Gives the file write time to finish before it is read back.
         yield return new WaitForSeconds(0.3f);
 

@@ -46,7 +46,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SharingSavesTheScreenshotOnceHoldsItsLockUntilFocusReturnsAndBothQuitsEndTheGame()
+        public void SharingSavesTheCurrentScreenEachTimeHoldsItsLockUntilFocusReturnsAndBothQuitsEndTheGame()
         {
             Boot();
             Run("Canvas OnShareNative", "wait 0.5", "Canvas OnShareNative", "wait 0.5", "Canvas OnConnect", "wait 0.1");
@@ -54,6 +54,7 @@ namespace Tests
             Assert.False(At("Canvas/Wait").activeSelf);
             string shot = Path.Combine(dataDir, "Combo.png");
             Assert.True(File.Exists(shot));
+            File.SetLastWriteTimeUtc(shot, System.DateTime.UtcNow.AddHours(-1));
             System.DateTime written = File.GetLastWriteTimeUtc(shot);
 
             Run("Canvas OnApplicationFocus False", "Canvas OnShareNative", "wait 0.5");
@@ -63,7 +64,7 @@ namespace Tests
 
             Run("Canvas OnApplicationFocus True", "wait 0.2", "Canvas OnShareNative", "wait 0.5");
             Assert.Equal(4, Count(Output, "Event(Takescreenshot"));
-            Assert.Equal(written, File.GetLastWriteTimeUtc(shot));
+            Assert.True(File.GetLastWriteTimeUtc(shot) > written);
 
             Run("Canvas OnApplicationFocus False", "Canvas OnConnect");
             Assert.True(At("Canvas/Wait").activeSelf);
