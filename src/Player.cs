@@ -72,14 +72,14 @@ public class Player : MonoBehaviour
 				// On restart the model is spawned and the car is placed at the spawn point flat on
 				// y = 0, with the joystick hidden until Update ends restart mode at the Center
 				// marker.
-				UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GetVehicle.GetVehicle_table.Vehicle[i].Model), base.transform);
-				base.transform.position = new Vector3(GameObject.Find("SpawnPoint").transform.position.x, 0f, GameObject.Find("SpawnPoint").transform.position.z);
-				base.transform.rotation = GameObject.Find("SpawnPoint").transform.rotation;
-				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: false);
+				Instantiate(Resources.Load<GameObject>(GetVehicle.GetVehicle_table.Vehicle[i].Model), transform);
+				transform.position = new Vector3(GameObject.Find("SpawnPoint").transform.position.x, 0f, GameObject.Find("SpawnPoint").transform.position.z);
+				transform.rotation = GameObject.Find("SpawnPoint").transform.rotation;
+				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);
 			}
 			else
 			{
-				UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GetVehicle.GetVehicle_table.Vehicle[i].Model), base.transform);
+				Instantiate(Resources.Load<GameObject>(GetVehicle.GetVehicle_table.Vehicle[i].Model), transform);
 			}
 			break;
 		}
@@ -94,7 +94,7 @@ public class Player : MonoBehaviour
 		// Once the respawned car passes the Center marker, restart mode ends and steering comes
 		// back on. The reviveStatus check keeps this from firing in the first 0.5 s after Revive,
 		// while the car is still being put back at the spawn point.
-		if (base.transform.position.z >= GameObject.Find("Center").transform.position.z && UIManager.ui.restartStatus && !reviveStatus)
+		if (transform.position.z >= GameObject.Find("Center").transform.position.z && UIManager.ui.restartStatus && !reviveStatus)
 		{
 			UIManager.ui.restartStatus = false;
 			UIManager.ui.joystickStatus = true;
@@ -102,10 +102,9 @@ public class Player : MonoBehaviour
 		}
 		if (!camera.GetComponent<CameraShack>().isshakeCamera && !UIManager.ui.restartStatus)
 		{
-			Vector3 position2 = base.gameObject.transform.position;
 			// The follow camera sits at a fixed offset from the car, 11.5 up and 14 behind. It
 			// does not follow while shaking or restarting, so the shake effect can own the camera.
-			camera.transform.position = new Vector3(position2.x, 11.5f, position2.z - 14f);
+			camera.transform.position = new Vector3(transform.position.x, 11.5f, transform.position.z - 14f);
 		}
 		else if (camera.GetComponent<CameraShack>().isshakeCamera && UIManager.ui.restartStatus)
 		{
@@ -126,14 +125,14 @@ public class Player : MonoBehaviour
 				.gameObject.activeSelf)
 			{
 				GameObject.Find("Canvas").transform.Find("Challenge Interface").transform.Find("LowHealth")
-					.gameObject.SetActive(value: false);
+					.gameObject.SetActive(false);
 			}
 		}
 		else if (GameObject.Find("Canvas").GetComponent<GameHolder>().playerCHealth > 1 && GameObject.Find("Canvas").transform.Find("Challenge Interface").transform.Find("LowHealth")
 			.gameObject.activeSelf)
 		{
 			GameObject.Find("Canvas").transform.Find("Challenge Interface").transform.Find("LowHealth")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 		}
 		if (controlMode == 0 && UIManager.ui.joystickStatus)
 		{
@@ -144,7 +143,7 @@ public class Player : MonoBehaviour
 	private void FixedUpdate()
 	{
 		// Forward motion runs every physics step in every control mode.
-		base.transform.Translate(Vector3.forward * Time.deltaTime * playeSpeed);
+		transform.Translate(Vector3.forward * Time.deltaTime * playeSpeed);
 		if (controlMode == 1 && UIManager.ui.joystickStatus)
 		{
 			if (Input.GetMouseButton(0))
@@ -157,13 +156,13 @@ public class Player : MonoBehaviour
 				}
 				// The right half of the screen turns right and the left half turns left. A touch
 				// on the exact centre line counts as right.
-				if (Input.mousePosition.x - (float)Screen.width / 2f >= 0f)
+				if (Input.mousePosition.x - Screen.width / 2f >= 0f)
 				{
-					base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, Quaternion.Euler(base.transform.rotation.eulerAngles + Vector3.up * 10f), rotSpeed);
+					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.Euler(transform.rotation.eulerAngles + Vector3.up * 10f), rotSpeed);
 				}
-				if (Input.mousePosition.x - (float)Screen.width / 2f < 0f)
+				if (Input.mousePosition.x - Screen.width / 2f < 0f)
 				{
-					base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, Quaternion.Euler(base.transform.rotation.eulerAngles + Vector3.up * -10f), rotSpeed);
+					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.Euler(transform.rotation.eulerAngles + Vector3.up * -10f), rotSpeed);
 				}
 			}
 			if (Input.GetMouseButtonUp(0))
@@ -184,22 +183,22 @@ public class Player : MonoBehaviour
 			switch (Input.GetTouch(0).phase)
 			{
 			case TouchPhase.Began:
-				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: true);
+				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(true);
 				GameObject.Find("Joystick").transform.position = Input.mousePosition;
 				break;
 			case TouchPhase.Ended:
-				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: false);
+				GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);
 				break;
 			}
 		}
 		if (Input.GetMouseButtonDown(0))
 		{
-			GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: true);
+			GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(true);
 			GameObject.Find("Joystick").transform.position = Input.mousePosition;
 		}
 		else if (Input.GetMouseButtonUp(0))
 		{
-			GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: false);
+			GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);
 		}
 	}
 
@@ -207,8 +206,8 @@ public class Player : MonoBehaviour
 	{
 		GameObject.Find("Player").transform.Find("Warning").transform.Find("Circle").gameObject.GetComponent<Image>().fillAmount = 0f;
 		GameObject.Find("Player").transform.Find("Warning").transform.Find("BigCircle")
-			.gameObject.SetActive(value: false);
-		GameObject.Find("Player").transform.Find("Warning").gameObject.SetActive(value: false);
+			.gameObject.SetActive(false);
+		GameObject.Find("Player").transform.Find("Warning").gameObject.SetActive(false);
 		// This value gets overwritten below when the vehicle table has a matching ID. It only
 		// remains if no car matches.
 		playerHelth = GameObject.Find("Canvas").GetComponent<GameHolder>().playerHealth;
@@ -230,14 +229,14 @@ public class Player : MonoBehaviour
 			}
 			break;
 		}
-		UnityEngine.Object.Destroy(currentSmoke);
+		Destroy(currentSmoke);
 		GameObject.FindWithTag("PlayerModel").GetComponent<BoxCollider>().isTrigger = true;
 		// The revived car starts with the same timed invincibility as a non-fatal hit.
 		StartCoroutine(PlayerInvincible(invincivleTime));
 		Vector3 position = GameObject.Find("SpawnPoint").transform.position;
 		position.y = 0f;
-		base.transform.position = position;
-		base.transform.rotation = GameObject.Find("SpawnPoint").transform.rotation;
+		transform.position = position;
+		transform.rotation = GameObject.Find("SpawnPoint").transform.rotation;
 		UIManager.ui.restartStatus = true;
 		reviveStatus = true;
 		UIManager.ui.ComboReset();
@@ -264,7 +263,7 @@ public class Player : MonoBehaviour
 		// Each step lasts 0.1 s, so time 5 gives (int)(5 / 0.1) = 50, or 49 if float rounding
 		// lands just under 50, and about 51 steps of roughly 5 s. Even steps set alpha to 1 and
 		// odd steps to 0.5, which makes the car blink.
-		for (int i = (int)((float)time / 0.1f); i >= 0; i--)
+		for (int i = (int)(time / 0.1f); i >= 0; i--)
 		{
 			if (i % 2 == 0)
 			{
@@ -325,7 +324,7 @@ public class Player : MonoBehaviour
 			else if (GameObject.Find("Canvas").GetComponent<GameHolder>().playerCHealth == 2)
 			{
 				ClearSmoke();
-				currentSmoke = UnityEngine.Object.Instantiate(smokes[1], GameObject.Find("Smoke").transform);
+				currentSmoke = Instantiate(smokes[1], GameObject.Find("Smoke").transform);
 				UIManager.ui.PlayLiteShock();
 				GameObject.FindWithTag("PlayerModel").GetComponent<BoxCollider>().isTrigger = true;
 				StartCoroutine(PlayerInvincible(invincivleTime));
@@ -333,10 +332,10 @@ public class Player : MonoBehaviour
 			else if (GameObject.Find("Canvas").GetComponent<GameHolder>().playerCHealth == 1)
 			{
 				ClearSmoke();
-				currentSmoke = UnityEngine.Object.Instantiate(smokes[2], GameObject.Find("Smoke").transform);
+				currentSmoke = Instantiate(smokes[2], GameObject.Find("Smoke").transform);
 				UIManager.ui.PlayMidShock();
 				GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
-					.gameObject.SetActive(value: true);
+					.gameObject.SetActive(true);
 				GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
 					.GetComponent<LowHealth>()
 					.StartCoroutine("LowHealthA");
@@ -351,7 +350,7 @@ public class Player : MonoBehaviour
 				UIManager.ui.StartCoroutine(ScreenShot());
 				if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene"))
 				{
-					GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(value: false);
+					GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(false);
 					GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
 						.GetComponent<LowHealth>()
 						.StopCoroutine("LowHealthA");
@@ -362,13 +361,13 @@ public class Player : MonoBehaviour
 						.GetComponent<Image>()
 						.color = color;
 					GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
-						.gameObject.SetActive(value: false);
+						.gameObject.SetActive(false);
 					GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("Combo")
-						.gameObject.SetActive(value: false);
+						.gameObject.SetActive(false);
 				}
-				GameObject gameObject = UnityEngine.Object.Instantiate(boomEffect, base.gameObject.transform.position, Quaternion.Euler(-90f, 0f, 0f));
+				GameObject boom = Instantiate(boomEffect, transform.position, Quaternion.Euler(-90f, 0f, 0f));
 				GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("Next Pass")
-					.gameObject.SetActive(value: false);
+					.gameObject.SetActive(false);
 				int levelNum = GameObject.Find("Canvas").transform.Find("Level").Find("LevelNote").Find("Button")
 					.GetComponent<LevelButton>()
 					.levelNum;
@@ -376,19 +375,19 @@ public class Player : MonoBehaviour
 				if (UIManager.ui.totalLevelNum == levelNum + 1)
 				{
 					GameObject.Find("Canvas").transform.Find("Settlement").transform.Find("One more game")
-						.gameObject.SetActive(value: false);
+						.gameObject.SetActive(false);
 				}
 				if (Data.init.GetSound() == 1)
 				{
-					AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+					AudioSource audioSource = boom.AddComponent<AudioSource>();
 					audioSource.clip = GameObject.Find("Canvas").GetComponent<AudioHolder>().boomClip;
 					audioSource.Play();
 				}
 				// The explosion object, with its sound, is removed after 2 s.
-				UnityEngine.Object.Destroy(gameObject, 2f);
+				Destroy(boom, 2f);
 				if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene"))
 				{
-					GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: false);
+					GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);
 				}
 				else
 				{
@@ -401,9 +400,9 @@ public class Player : MonoBehaviour
 						GameObject.Find("Main Camera").GetComponent<DestroyVehicle>().StopCoroutine("Timer");
 					}
 					UIManager.ui.PlayLongShock();
-					GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = base.transform;
-					base.gameObject.SetActive(value: false);
-					GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(value: false);
+					GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = transform;
+					gameObject.SetActive(false);
+					GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(false);
 					UIManager.ui.Gameover();
 				}
 				// The saved position freezes the camera during the death shake; see Update.
@@ -432,16 +431,14 @@ public class Player : MonoBehaviour
 			// After the tiles move, grounds is reindexed so that slot 0 names the tile now under
 			// the player and the other slots keep their meaning in the grid. Entry j gives the old
 			// index that becomes the new grounds[j].
-			int[] num = new int[9] { 1, 8, 6, 7, 3, 2, 5, 4, 0 };
-			GridGroundsReplace(num);
+			GridGroundsReplace(new int[9] { 1, 8, 6, 7, 3, 2, 5, 4, 0 });
 		}
 		else if (other.gameObject == grounds[2])
 		{
 			grounds[6].transform.position = new Vector3(grounds[6].transform.position.x, 0f, grounds[6].transform.position.z + 300f);
 			grounds[7].transform.position = new Vector3(grounds[7].transform.position.x, 0f, grounds[7].transform.position.z + 300f);
 			grounds[8].transform.position = new Vector3(grounds[8].transform.position.x, 0f, grounds[8].transform.position.z + 300f);
-			int[] num2 = new int[9] { 2, 6, 7, 8, 1, 3, 4, 0, 5 };
-			GridGroundsReplace(num2);
+			GridGroundsReplace(new int[9] { 2, 6, 7, 8, 1, 3, 4, 0, 5 });
 		}
 		else if (other.gameObject == grounds[3])
 		{
@@ -450,24 +447,21 @@ public class Player : MonoBehaviour
 			grounds[6].transform.position = new Vector3(grounds[6].transform.position.x + 300f, 0f, grounds[6].transform.position.z + 300f);
 			grounds[7].transform.position = new Vector3(grounds[7].transform.position.x, 0f, grounds[7].transform.position.z + 300f);
 			grounds[8].transform.position = new Vector3(grounds[8].transform.position.x, 0f, grounds[8].transform.position.z + 300f);
-			int[] num3 = new int[9] { 3, 7, 8, 6, 2, 1, 0, 5, 4 };
-			GridGroundsReplace(num3);
+			GridGroundsReplace(new int[9] { 3, 7, 8, 6, 2, 1, 0, 5, 4 });
 		}
 		else if (other.gameObject == grounds[4])
 		{
 			grounds[3].transform.position = new Vector3(grounds[3].transform.position.x - 300f, 0f, grounds[3].transform.position.z);
 			grounds[5].transform.position = new Vector3(grounds[5].transform.position.x - 300f, 0f, grounds[5].transform.position.z);
 			grounds[8].transform.position = new Vector3(grounds[8].transform.position.x - 300f, 0f, grounds[8].transform.position.z);
-			int[] num4 = new int[9] { 4, 3, 1, 2, 5, 0, 8, 6, 7 };
-			GridGroundsReplace(num4);
+			GridGroundsReplace(new int[9] { 4, 3, 1, 2, 5, 0, 8, 6, 7 });
 		}
 		else if (other.gameObject == grounds[5])
 		{
 			grounds[1].transform.position = new Vector3(grounds[1].transform.position.x + 300f, 0f, grounds[1].transform.position.z);
 			grounds[4].transform.position = new Vector3(grounds[4].transform.position.x + 300f, 0f, grounds[4].transform.position.z);
 			grounds[6].transform.position = new Vector3(grounds[6].transform.position.x + 300f, 0f, grounds[6].transform.position.z);
-			int[] num5 = new int[9] { 5, 2, 3, 1, 0, 4, 7, 8, 6 };
-			GridGroundsReplace(num5);
+			GridGroundsReplace(new int[9] { 5, 2, 3, 1, 0, 4, 7, 8, 6 });
 		}
 		else if (other.gameObject == grounds[6])
 		{
@@ -476,16 +470,14 @@ public class Player : MonoBehaviour
 			grounds[5].transform.position = new Vector3(grounds[5].transform.position.x - 300f, 0f, grounds[5].transform.position.z);
 			grounds[8].transform.position = new Vector3(grounds[8].transform.position.x - 300f, 0f, grounds[8].transform.position.z);
 			grounds[3].transform.position = new Vector3(grounds[3].transform.position.x - 300f, 0f, grounds[3].transform.position.z - 300f);
-			int[] num6 = new int[9] { 6, 5, 4, 0, 8, 7, 3, 1, 2 };
-			GridGroundsReplace(num6);
+			GridGroundsReplace(new int[9] { 6, 5, 4, 0, 8, 7, 3, 1, 2 });
 		}
 		else if (other.gameObject == grounds[7])
 		{
 			grounds[1].transform.position = new Vector3(grounds[1].transform.position.x, 0f, grounds[1].transform.position.z - 300f);
 			grounds[2].transform.position = new Vector3(grounds[2].transform.position.x, 0f, grounds[2].transform.position.z - 300f);
 			grounds[3].transform.position = new Vector3(grounds[3].transform.position.x, 0f, grounds[3].transform.position.z - 300f);
-			int[] num7 = new int[9] { 7, 4, 0, 5, 6, 8, 1, 2, 3 };
-			GridGroundsReplace(num7);
+			GridGroundsReplace(new int[9] { 7, 4, 0, 5, 6, 8, 1, 2, 3 });
 		}
 		else if (other.gameObject == grounds[8])
 		{
@@ -494,8 +486,7 @@ public class Player : MonoBehaviour
 			grounds[3].transform.position = new Vector3(grounds[3].transform.position.x, 0f, grounds[3].transform.position.z - 300f);
 			grounds[4].transform.position = new Vector3(grounds[4].transform.position.x + 300f, 0f, grounds[4].transform.position.z);
 			grounds[6].transform.position = new Vector3(grounds[6].transform.position.x + 300f, 0f, grounds[6].transform.position.z);
-			int[] num8 = new int[9] { 8, 0, 5, 4, 7, 6, 2, 3, 1 };
-			GridGroundsReplace(num8);
+			GridGroundsReplace(new int[9] { 8, 0, 5, 4, 7, 6, 2, 3, 1 });
 		}
 	}
 
@@ -515,15 +506,15 @@ public class Player : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		int width = Screen.width;
 		int height = Screen.height;
-		Texture2D texture2D = new Texture2D(width, height, TextureFormat.RGB24, mipChain: false);
+		Texture2D texture2D = new Texture2D(width, height, TextureFormat.RGB24, false);
 		texture2D.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 		texture2D.Apply();
 		string destination = Path.Combine(Application.persistentDataPath, "Combo.png");
 		File.WriteAllBytes(destination, texture2D.EncodeToPNG());
-		UnityEngine.Object.Destroy(texture2D);
+		Destroy(texture2D);
 		if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene"))
 		{
-			GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(value: false);
+			GameObject.Find("Canvas").transform.Find("Bags").gameObject.SetActive(false);
 			GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
 				.GetComponent<LowHealth>()
 				.StopCoroutine("LowHealthA");
@@ -534,36 +525,36 @@ public class Player : MonoBehaviour
 				.GetComponent<Image>()
 				.color = color;
 			GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("LowHealth")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 			GameObject.Find("Canvas").transform.Find("Challenge Interface").Find("Combo")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 			UIManager.ui.Scorepause();
 			UIManager.ui.Gameover();
 			UIManager.ui.PlayLongShock();
-			GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = base.transform;
-			base.gameObject.SetActive(value: false);
+			GameObject.Find("Canvas").GetComponent<GameHolder>().playerDeath = transform;
+			gameObject.SetActive(false);
 			GameObject.Find("Canvas").transform.Find("Settlement").Find("Victory")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 			GameObject.Find("Canvas").transform.Find("Settlement").Find("Fail")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 		}
 	}
 
 	/// <summary>
-	/// Permutes grounds so that new grounds[j] = old grounds[num[j]]. The copy into a temporary
-	/// array is needed because reading and writing grounds in place would pick up slots already
-	/// overwritten. Both num and grounds must hold exactly 9 entries.
+	/// Permutes grounds so that new grounds[j] = old grounds[order[j]]. The copy into oldGrounds
+	/// is needed because reading and writing grounds in place would pick up slots already
+	/// overwritten. Both order and grounds must hold exactly 9 entries.
 	/// </summary>
-	private void GridGroundsReplace(int[] num)
+	private void GridGroundsReplace(int[] order)
 	{
-		GameObject[] array = new GameObject[9];
+		GameObject[] oldGrounds = new GameObject[9];
 		for (int i = 0; i < 9; i++)
 		{
-			array[i] = grounds[i];
+			oldGrounds[i] = grounds[i];
 		}
 		for (int j = 0; j < 9; j++)
 		{
-			grounds[j] = array[num[j]];
+			grounds[j] = oldGrounds[order[j]];
 		}
 	}
 
@@ -577,7 +568,7 @@ public class Player : MonoBehaviour
 		}
 		for (int i = 0; i < GameObject.Find("Smoke").transform.childCount; i++)
 		{
-			UnityEngine.Object.Destroy(GameObject.Find("Smoke").transform.GetChild(i).gameObject);
+			Destroy(GameObject.Find("Smoke").transform.GetChild(i).gameObject);
 		}
 	}
 }
