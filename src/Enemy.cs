@@ -14,18 +14,18 @@ public class Enemy : MonoBehaviour
 
     public int enemyNum;
     public float timer;
-    int num;
+    int cycleSpawns;
 
     int TransNum1;
     int TransNum2;
     int TransNum3;
     int TransNum4;
 
-    int b = 0;
-    int a = 0;
+    int groupIndex = 0;
+    int cycleCount = 0;
     GameObject car;
 
-    int num1;
+    int carType;
 
     int aitotal;
 
@@ -35,9 +35,9 @@ public class Enemy : MonoBehaviour
     {
         aitotal = Read.challenge.Challenge[0].Aitotals[0].Aitotal;
         enemyNum = 0;
-        // b indexes the current police-car group; stage follows that group and is capped when the
-        // groups run out.
-        stage = Read.challenge.Challenge[0].PoliceCarID[b].Stage;
+        // groupIndex indexes the current police-car group; stage follows that group and is capped
+        // when the groups run out.
+        stage = Read.challenge.Challenge[0].PoliceCarID[groupIndex].Stage;
     }
 
     void Awake()
@@ -108,7 +108,7 @@ public class Enemy : MonoBehaviour
                 if (p >= ReadLevel.level.Level[levelNum].PoliceCarID[0].Min && p <= ReadLevel.level.Level[levelNum].PoliceCarID[0].Max)
                 {
 
-                    num1 = 0;
+                    carType = 0;
 
                     int x = Random.Range(0, generating.Length);
 
@@ -116,48 +116,48 @@ public class Enemy : MonoBehaviour
                     // other index is 0°.
                     if (x == 1)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
                     }
                     else if (x == 0)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
                     }
                     else if (x == 2)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
                     }
                     else
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
                     }
 
-                    car.GetComponent<Track>().health = ReadLevel.level.Level[levelNum].PoliceCarID[num1].DefNum;
+                    car.GetComponent<Track>().health = ReadLevel.level.Level[levelNum].PoliceCarID[carType].DefNum;
 
                 }
                 else if (p >= ReadLevel.level.Level[levelNum].PoliceCarID[1].Min && p <= ReadLevel.level.Level[levelNum].PoliceCarID[1].Max)
                 {
-                    num1 = 1;
+                    carType = 1;
 
                     int x = Random.Range(0, generating.Length);
 
                     if (x == 1)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
                     }
                     else if (x == 0)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
                     }
                     else if (x == 2)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
                     }
                     else
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[num1].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + ReadLevel.level.Level[levelNum].PoliceCarID[carType].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
                     }
 
-                    car.GetComponent<Track>().health = ReadLevel.level.Level[levelNum].PoliceCarID[num1].DefNum;
+                    car.GetComponent<Track>().health = ReadLevel.level.Level[levelNum].PoliceCarID[carType].DefNum;
 
                 }
 
@@ -177,17 +177,17 @@ public class Enemy : MonoBehaviour
             {
                 int x = 0;
 
-                int temp = 0;
-                int temp_AllNum = 0;
+                int transfer = 0;
+                int cycleSize = 0;
 
-                for (int i = 0; i < Read.challenge.Challenge[0].PoliceCarID[b].Transfer.Count; i++)
+                for (int i = 0; i < Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer.Count; i++)
                 {
-                    temp_AllNum = temp_AllNum + Read.challenge.Challenge[0].PoliceCarID[b].Transfer[i].NUM;
+                    cycleSize = cycleSize + Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[i].NUM;
                 }
 
-                // num counts spawns in the current cycle of group b; when it reaches the sum of
-                // the Transfer NUM values, the cycle ends and the counters reset.
-                if (num < temp_AllNum)
+                // cycleSpawns counts spawns in the current cycle of that group; when it reaches the
+                // sum of the Transfer NUM values, the cycle ends and the counters reset.
+                if (cycleSpawns < cycleSize)
                 {
                     bool tryGetNum = false;
 
@@ -197,7 +197,7 @@ public class Enemy : MonoBehaviour
 
                         // For the first fifth of a cycle p is forced to 0, so only Transfer[0] is
                         // chosen. With a total of 20 that covers the first 4 spawns.
-                        if (num < temp_AllNum / 5)
+                        if (cycleSpawns < cycleSize / 5)
                         {
                             p = 0;
                         }
@@ -207,36 +207,36 @@ public class Enemy : MonoBehaviour
                         // type that still has quota.
                         if (p < 30)
                         {
-                            if (TransNum1 < Read.challenge.Challenge[0].PoliceCarID[b].Transfer[0].NUM)
+                            if (TransNum1 < Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[0].NUM)
                             {
-                                temp = 0;
+                                transfer = 0;
                                 TransNum1 = TransNum1 + 1;
                                 tryGetNum = true;
                             }
                         }
                         else if (p >= 30 && p < 55)
                         {
-                            if (TransNum2 < Read.challenge.Challenge[0].PoliceCarID[b].Transfer[1].NUM)
+                            if (TransNum2 < Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[1].NUM)
                             {
-                                temp = 1;
+                                transfer = 1;
                                 TransNum2 = TransNum2 + 1;
                                 tryGetNum = true;
                             }
                         }
                         else if (p >= 55 && p < 80)
                         {
-                            if (TransNum3 < Read.challenge.Challenge[0].PoliceCarID[b].Transfer[2].NUM)
+                            if (TransNum3 < Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[2].NUM)
                             {
-                                temp = 2;
+                                transfer = 2;
                                 TransNum3 = TransNum3 + 1;
                                 tryGetNum = true;
                             }
                         }
                         else
                         {
-                            if (TransNum4 < Read.challenge.Challenge[0].PoliceCarID[b].Transfer[3].NUM)
+                            if (TransNum4 < Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[3].NUM)
                             {
-                                temp = 3;
+                                transfer = 3;
                                 TransNum4 = TransNum4 + 1;
                                 tryGetNum = true;
                             }
@@ -247,58 +247,58 @@ public class Enemy : MonoBehaviour
 
                     if (x == 1)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[b].Transfer[temp].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[transfer].ID), generating[x].transform.position, Quaternion.Euler(0, 160, 0));
                     }
                     else if (x == 0)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[b].Transfer[temp].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[transfer].ID), generating[x].transform.position, Quaternion.Euler(0, -160, 0));
                     }
                     else if (x == 2)
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[b].Transfer[temp].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[transfer].ID), generating[x].transform.position, Quaternion.Euler(0, 180, 0));
                     }
                     else
                     {
-                        car = (GameObject)Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[b].Transfer[temp].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
+                        car = Instantiate(Resources.Load<GameObject>("Model/" + "Car_" + Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[transfer].ID), generating[x].transform.position, Quaternion.Euler(0, 0, 0));
                     }
 
                     car.transform.parent = GameObject.FindWithTag("Car").transform;
-                    car.GetComponent<Track>().health = Read.challenge.Challenge[0].PoliceCarID[b].Transfer[temp].CollisionNum;
+                    car.GetComponent<Track>().health = Read.challenge.Challenge[0].PoliceCarID[groupIndex].Transfer[transfer].CollisionNum;
                     car.GetComponent<Track>().speed = Read.challenge.Challenge[0].AiAttributes[enemyNum].Speed;
                     car.GetComponent<Track>().carnumber = enemyNum;
-                    num++;
+                    cycleSpawns++;
                     enemyNum++;
                 }
                 else
                 {
-                    a = a + 1;
-                    num = 0;
+                    cycleCount = cycleCount + 1;
+                    cycleSpawns = 0;
                     TransNum1 = 0;
                     TransNum2 = 0;
                     TransNum3 = 0;
                     TransNum4 = 0;
                 }
 
-                // After YcleNum completed cycles, a restarts at 0 and b moves to the next group,
-                // clamped to the last one.
-                if (a == Read.challenge.Challenge[0].PoliceCarID[b].YcleNum)
+                // After YcleNum completed cycles, cycleCount restarts at 0 and groupIndex moves to
+                // the next group, clamped to the last one.
+                if (cycleCount == Read.challenge.Challenge[0].PoliceCarID[groupIndex].YcleNum)
                 {
-                    a = 0;
-                    b = b + 1;
+                    cycleCount = 0;
+                    groupIndex = groupIndex + 1;
 
-                    if (b >= Read.challenge.Challenge[0].PoliceCarID.Count - 1)
+                    if (groupIndex >= Read.challenge.Challenge[0].PoliceCarID.Count - 1)
                     {
-                        b = Read.challenge.Challenge[0].PoliceCarID.Count - 1;
+                        groupIndex = Read.challenge.Challenge[0].PoliceCarID.Count - 1;
                     }
 
-                    // This checks stage, not b, against the group count.
+                    // This checks stage, not groupIndex, against the group count.
                     if (stage >= Read.challenge.Challenge[0].PoliceCarID.Count)
                     {
                         stage = Read.challenge.Challenge[0].PoliceCarID.Count;
                     }
                     else
                     {
-                        stage = Read.challenge.Challenge[0].PoliceCarID[b].Stage;
+                        stage = Read.challenge.Challenge[0].PoliceCarID[groupIndex].Stage;
                     }
                 }
 
