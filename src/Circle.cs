@@ -80,7 +80,7 @@ public class Circle : MonoBehaviour
                     if (list[i] != null)
                     {
 
-                        Vector3 selfPosition = transform.transform.position;
+                        Vector3 selfPosition = transform.position;
                         Vector3 enemyPosition = list[i].transform.position;
                         distance = (selfPosition - enemyPosition).magnitude;
 

@@ -163,7 +163,7 @@ public class Track : MonoBehaviour
             print("Target");
         }
 
-        if ("Level_2" == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name || "Level_6" == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name) {
+        if ("Level_2" == SceneManager.GetActiveScene().name || "Level_6" == SceneManager.GetActiveScene().name) {
 
             Level2Move();
         }
@@ -206,23 +206,20 @@ public class Track : MonoBehaviour
             if (SceneManager.GetActiveScene().name == "MainScene" && GameObject.Find("Canvas").GetComponent<GameHolder>().player.activeSelf) {
                     MoneyDrop();
                 }
-                else if (false == false) {
-
-                }
                 // Destroy happens at frame end, so the lines after it still run in this step;
                 // disabling the script keeps later physics steps of this frame from wrecking it again.
                 Destroy(gameObject);
                 enabled = false;
                 if (GameHolder.gh.player.activeSelf)
                     UIManager.ui.score += Read.challenge.Challenge[0].CrashScore;
-                if (UnityEngine.SceneManagement.SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_5") && GameHolder.gh.player.activeSelf == true) {
+                if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_5") && GameHolder.gh.player.activeSelf == true) {
                     GameObject.Find("Main Camera").GetComponent<Combo>().SetCombo();
                 }
-                else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_3")
-                    || UnityEngine.SceneManagement.SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_4")) {
+                else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_3")
+                    || SceneManager.GetActiveScene() == SceneManager.GetSceneByName("Level_4")) {
                     GameObject.Find("Main Camera").GetComponent<DestroyVehicle>().UpdateDestroyCount();
                 }
-                else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene")) {
+                else if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("MainScene")) {
                     GameHolder.gh.destroyCount++;
                 }
                 
@@ -232,7 +229,7 @@ public class Track : MonoBehaviour
     {
 
         Quaternion DisPlayer = GetLookAtEuler(transform, Targetposition);
-        transform.rotation = Quaternion.RotateTowards(this.transform.rotation, DisPlayer, rotate_speed * Time.deltaTime);
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, DisPlayer, rotate_speed * Time.deltaTime);
         transform.position += transform.forward * Time.deltaTime * speed;
     }
     public void LeavePlayer() {
@@ -306,7 +303,6 @@ public class Track : MonoBehaviour
     {
         // A zero vector, with the target at this position, gives LookRotation no direction.
         Vector3 vec = targetPoint - originalObj.position;
-        Quaternion rotation = Quaternion.LookRotation(vec);
-        return rotation;
+        return Quaternion.LookRotation(vec);
     }
 }

@@ -6,7 +6,7 @@ public class UmengManager : MonoBehaviour
 	private void Awake()
 	{
 		// Keeps this object across scene loads, so pause, resume and quit are always reported.
-		DontDestroyOnLoad(base.transform.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 
 	private void OnApplicationPause(bool isPause)
