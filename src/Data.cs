@@ -307,13 +307,13 @@ public class Data : MonoBehaviour
     /// </summary>
     public bool GetGarageIsBuy(int id)
     {
-        string[] Data = PlayerPrefs.GetString("GarageList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("GarageList").Split(",".ToCharArray());
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                if (Data[i].Contains("true"))
+                if (Entries[i].Contains("true"))
                 {
                     return true;
                 }
@@ -333,18 +333,18 @@ public class Data : MonoBehaviour
     /// </summary>
     public bool GarageBuy(int id)
     {
-        string[] Data = PlayerPrefs.GetString("GarageList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("GarageList").Split(",".ToCharArray());
 
         string FinalString = "1001:true";
 
-        for (int i = 1; i < Data.Length; i++)
+        for (int i = 1; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                Data[i] = Data[i].Replace("false", "true");
+                Entries[i] = Entries[i].Replace("false", "true");
             }
 
-            FinalString = FinalString + "," + Data[i];
+            FinalString = FinalString + "," + Entries[i];
         }
 
         PlayerPrefs.SetString("GarageList", FinalString);
@@ -388,13 +388,13 @@ public class Data : MonoBehaviour
 
     public bool GetIsUpgrade(int id)
     {
-        string[] Data = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                if (Data[i].Contains("true"))
+                if (Entries[i].Contains("true"))
                 {
                     return true;
                 }
@@ -410,28 +410,28 @@ public class Data : MonoBehaviour
 
     public float[] GetUpgradeInfo(int id)
     {
-        string[] Data = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                if (Data[i].Contains("true"))
+                if (Entries[i].Contains("true"))
                 {
-                    string[] Temp = Data[i].Split(":".ToCharArray());
+                    string[] Fields = Entries[i].Split(":".ToCharArray());
 
                     // Skips the id and the flag. For "1002:true:1.5:2:3:4" it returns {1.5, 2, 3,
                     // 4}.
-                    float[] Temp2 = new float[Temp.Length - 2];
+                    float[] Values = new float[Fields.Length - 2];
 
-                    for (int j = 0; j < Temp.Length - 2; j++)
+                    for (int j = 0; j < Fields.Length - 2; j++)
                     {
                         // Values are written and read with the invariant culture's "." decimal
                         // separator, which the ":" and "," separators leave whole.
-                        Temp2[j] = float.Parse(Temp[j + 2], CultureInfo.InvariantCulture);
+                        Values[j] = float.Parse(Fields[j + 2], CultureInfo.InvariantCulture);
                     }
 
-                    return Temp2;
+                    return Values;
                 }
                 else
                 {
@@ -449,31 +449,31 @@ public class Data : MonoBehaviour
     /// </summary>
     public bool UpgradeCar(int id, float v1, float v2, float v3, float v4)
     {
-        string[] Data = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("UpgradeList").Split(",".ToCharArray());
 
         string FinalString = string.Empty;
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                if (Data[i].Contains("false"))
+                if (Entries[i].Contains("false"))
                 {
-                    Data[i] = Data[i].Replace("false", string.Format(CultureInfo.InvariantCulture, "true:{0}:{1}:{2}:{3}", v1, v2, v3, v4));
+                    Entries[i] = Entries[i].Replace("false", string.Format(CultureInfo.InvariantCulture, "true:{0}:{1}:{2}:{3}", v1, v2, v3, v4));
                 }
                 else
                 {
-                    Data[i] = id.ToString() + string.Format(CultureInfo.InvariantCulture, ":true:{0}:{1}:{2}:{3}", v1, v2, v3, v4);
+                    Entries[i] = id.ToString() + string.Format(CultureInfo.InvariantCulture, ":true:{0}:{1}:{2}:{3}", v1, v2, v3, v4);
                 }
             }
 
             if (i != 0)
             {
-                FinalString = FinalString + "," + Data[i];
+                FinalString = FinalString + "," + Entries[i];
             }
             else
             {
-                FinalString = Data[i];
+                FinalString = Entries[i];
             }
 
 
@@ -524,22 +524,22 @@ public class Data : MonoBehaviour
     /// </summary>
     public string[] GetLevelInfo(int id)
     {
-        string[] Data = PlayerPrefs.GetString("LevelList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("LevelList").Split(",".ToCharArray());
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                string[] Temp = Data[i].Split(":".ToCharArray());
+                string[] Fields = Entries[i].Split(":".ToCharArray());
 
-                string[] Temp2 = new string[Temp.Length - 1];
+                string[] Values = new string[Fields.Length - 1];
 
-                for (int j = 0; j < Temp.Length - 1; j++)
+                for (int j = 0; j < Fields.Length - 1; j++)
                 {
-                    Temp2[j] = Temp[j + 1];
+                    Values[j] = Fields[j + 1];
                 }
 
-                return Temp2;
+                return Values;
             }
         }
 
@@ -548,32 +548,32 @@ public class Data : MonoBehaviour
 
     public void UpdateLevelInfo(int id, int v1)
     {
-        string[] Data = PlayerPrefs.GetString("LevelList").Split(",".ToCharArray());
+        string[] Entries = PlayerPrefs.GetString("LevelList").Split(",".ToCharArray());
 
         string FinalString = string.Empty;
 
-        for (int i = 0; i < Data.Length; i++)
+        for (int i = 0; i < Entries.Length; i++)
         {
             // Every entry whose text contains the id is updated, not only the first one.
-            if (Data[i].Contains(id.ToString()))
+            if (Entries[i].Contains(id.ToString()))
             {
-                if (Data[i].Contains("false"))
+                if (Entries[i].Contains("false"))
                 {
-                    Data[i] = Data[i].Replace("false", "true:" + v1);
+                    Entries[i] = Entries[i].Replace("false", "true:" + v1);
                 }
                 else
                 {
-                    Data[i] = id.ToString() + ":true:" + v1;
+                    Entries[i] = id.ToString() + ":true:" + v1;
                 }
             }
 
             if (i != 0)
             {
-                FinalString = FinalString + "," + Data[i];
+                FinalString = FinalString + "," + Entries[i];
             }
             else
             {
-                FinalString = Data[i];
+                FinalString = Entries[i];
             }
         }
 
