@@ -15,10 +15,10 @@ public class UAdmobAds : MonoBehaviour
     private RewardBasedVideoAd rewardBasedVideo;
 
     /// <summary>
-    /// -1000 means no timer is running. The countdowns only act on values above zero or exactly
-    /// zero, so a negative value leaves them idle.
+    /// NoneTime (-1000) means no timer is running. The countdowns only act on values above zero or
+    /// exactly zero, so a negative value leaves them idle.
     /// </summary>
-    public float RequestVideoAdsTimes = -1000f;
+    public float RequestVideoAdsTimes = NoneTime;
 
     private static float NoneTime = -1000f;
 
@@ -28,7 +28,7 @@ public class UAdmobAds : MonoBehaviour
 
     private int VideoLoadIndex;
 
-    private float LoadNextVideoInterval = -1000f;
+    private float LoadNextVideoInterval = NoneTime;
 
     /// <summary>
     /// Holds the index already requested, so Update sends one request per index instead of one per
@@ -97,8 +97,8 @@ public class UAdmobAds : MonoBehaviour
                 this.VideoLoadIndex = -1;
                 this.SafeIndexLoop();
                 this.bVideoLoad = false;
-                // Parks the interval at -1000 so neither branch runs again until the next load.
-                this.LoadNextVideoInterval = -1000f;
+                // Parks the interval at NoneTime so neither branch runs again until the next load.
+                this.LoadNextVideoInterval = UAdmobAds.NoneTime;
             }
         }
     }

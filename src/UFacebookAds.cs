@@ -17,7 +17,7 @@ public class UFacebookAds : MonoBehaviour
 
     public string statusLabel;
 
-    public float RequestVideoAdsTimes = -1000f;
+    public float RequestVideoAdsTimes = NoneTime;
 
     private int VideoAdsIndex;
 
@@ -56,11 +56,11 @@ public class UFacebookAds : MonoBehaviour
                 this.LoadRewardedVideo(this.GetVideoIds()[this.VideoAdsIndex]);
                 // The timeout is 8 s for the first two ids and 4 s for the rest. With four ids the
                 // worst case is 8 + 8 s, a pause, then 4 + 4 s.
-                if (this.VideoAdsIndex < 2)
+                if (this.VideoAdsIndex < this.TopVideoGroup)
                 {
                     this.RequestVideoAdsTimes = 8f;
                 }
-                else if (this.VideoAdsIndex >= 2)
+                else if (this.VideoAdsIndex >= this.TopVideoGroup)
                 {
                     this.RequestVideoAdsTimes = 4f;
                 }

@@ -87,8 +87,8 @@ public class UIManager : MonoBehaviour
     //进入游戏首先加载场景
     void Start()
     {
-        // -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on during play.
-        Screen.sleepTimeout = -1;
+        // The screen stays on during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // The Canvas must outlive every scene load below, because all UI lookups go through it.
         DontDestroyOnLoad(GameObject.Find("Canvas"));
 

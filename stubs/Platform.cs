@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's player services: Time, Input (pointer and touch that the host sets),
-// Screen, Application, SystemInfo, Debug (standard output), PlayerPrefs (a file under
+// Screen, SleepTimeout, Application, SystemInfo, Debug (standard output), PlayerPrefs (a file under
 // Application.persistentDataPath), JsonUtility (System.Text.Json), Resources (assets the host
 // registers) and the inspector attributes.
 using System;
@@ -114,6 +114,11 @@ namespace UnityEngine
         public static int height { get { return 720; } }
 
         public static int sleepTimeout { get; set; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
     }
 
     public enum RuntimePlatform { LinuxEditor = 16, Android = 11 }
