@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.IO.Compression;
-using System.Security.Cryptography;
-using MiniJSON;// 载入MiniJSON命名空间
 
 /// <summary>
 /// Loads power-up settings from StreamingAssets once at startup and exposes them through the static

@@ -1,4 +1,3 @@
-using LSG.MiniJSON;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using LSG.MiniJSON;
 public class MainLongButton : MonoBehaviour
 {
     public Sprite[] bg;
