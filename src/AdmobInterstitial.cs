@@ -63,10 +63,10 @@ public class AdmobInterstitial : MonoBehaviour
             // without shifting the config array.
             if (id.Length > 0)
             {
-                InterstitialFuc admobadsRewarsVideo = new InterstitialFuc(id);
-                if (admobadsRewarsVideo != null)
+                InterstitialFuc interstitialUnit = new InterstitialFuc(id);
+                if (interstitialUnit != null)
                 {
-                    AdsList.Add(admobadsRewarsVideo);
+                    AdsList.Add(interstitialUnit);
                 }
             }
         }
