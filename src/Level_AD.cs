@@ -36,7 +36,7 @@ public class Level_AD : MonoBehaviour
             int level = GameObject.Find("Canvas").transform.Find("Level").Find("LevelNote").Find("Button").GetComponent<LevelButton>().levelNum;
             // Only the seconds component of the remaining span is read. With a deadline four
             // seconds ahead it moves 3, 2, 1, 0, so each sprite shows for about one second.
-            TimeSpan ERE = time - DateTime.Now;
+            TimeSpan remaining = time - DateTime.Now;
             // While the WatchFail panel is open, the deadline keeps moving four seconds ahead, so
             // the countdown waits until the player closes that panel.
             if (GameObject.Find("Canvas").transform.Find("WatchFail").gameObject.activeSelf == true)
@@ -45,9 +45,9 @@ public class Level_AD : MonoBehaviour
                 time = time.AddSeconds(4);
                 return;
             }
-            if (ERE.Seconds <= 3)
+            if (remaining.Seconds <= 3)
             {
-                if (ERE.Seconds == 3)
+                if (remaining.Seconds == 3)
                 {
                     GameObject.Find("Canvas").transform.Find("Countdown3").gameObject.SetActive(true);
                     // A sound setting of 0 silences the countdown clip. The object is activated
@@ -59,7 +59,7 @@ public class Level_AD : MonoBehaviour
                 }
                 // Each step hides the previous digit before showing the next, so only one
                 // countdown image is visible at a time.
-                if (ERE.Seconds == 2)
+                if (remaining.Seconds == 2)
                 {
                     GameObject.Find("Canvas").transform.Find("Countdown3").gameObject.SetActive(false);
                     GameObject.Find("Canvas").transform.Find("Countdown2").gameObject.SetActive(true);
@@ -68,7 +68,7 @@ public class Level_AD : MonoBehaviour
                         GameObject.Find("Canvas").transform.Find("Countdown2").GetComponent<AudioSource>().Stop();
                     }
                 }
-                if (ERE.Seconds == 1)
+                if (remaining.Seconds == 1)
                 {
                     GameObject.Find("Canvas").transform.Find("Countdown2").gameObject.SetActive(false);
                     GameObject.Find("Canvas").transform.Find("Countdown").gameObject.SetActive(true);
@@ -79,7 +79,7 @@ public class Level_AD : MonoBehaviour
                 }
                 // Zero, or a deadline already passed while the app was away, ends the countdown.
                 // Clearing start first stops later frames from calling StartLevelGame again.
-                if (ERE.Seconds <= 0)
+                if (remaining.Seconds <= 0)
                 {
                     start = false;
                     GameObject.Find("Canvas").GetComponent<UIManager>().StartLevelGame();
