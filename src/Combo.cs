@@ -73,7 +73,7 @@ public class Combo : MonoBehaviour
             totalComboNum_ = ReadLevel.level.Level[level].Task[0].ConditionNum;
             combonumText = GameObject.Find("Canvas").transform.Find("LevelFives").Find("Condition2").GetComponent<Text>();
             comboTotalText = GameObject.Find("Canvas").transform.Find("LevelFives").Find("Condition2").Find("Timer").GetComponent<Text>();
-            lastTime = System.DateTime.Now;
+            lastTime = DateTime.Now;
             comboTotalText.text = 0 + " / " + totalComboNum_.ToString();
             combonumText.text = "Combo x" + comboNum_ + ":";//Display the total number of Combo
         }
@@ -106,7 +106,7 @@ public class Combo : MonoBehaviour
     }
     private void Refresh()
     {
-        nowTime = System.DateTime.Now;
+        nowTime = DateTime.Now;
         // One call counts at most one combo. Any surplus is handled on later FixedUpdate ticks
         // while comboNum stays at or above comboNum_.
         if (comboNum >= comboNum_ && levelStatus)
@@ -320,7 +320,7 @@ public class Combo : MonoBehaviour
     /// </summary>
     public void SetCombo()
     {
-        nowTime = System.DateTime.Now;
+        nowTime = DateTime.Now;
         // lastTime is set in Start, so the very first hit counts only if it lands within 5 seconds
         // of level start.
         if ((nowTime - lastTime).TotalSeconds <= 5)
@@ -328,12 +328,12 @@ public class Combo : MonoBehaviour
             comboNum++;
             number++;
             Double_Hit = number;
-            lastTime = System.DateTime.Now;
+            lastTime = DateTime.Now;
         }
         else
         {
            comboNum = 0;
-           lastTime = System.DateTime.Now;
+           lastTime = DateTime.Now;
         }
     }
 }

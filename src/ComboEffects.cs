@@ -103,8 +103,7 @@ public class ComboEffects : MonoBehaviour
     {
         // Only 1 to 99 are drawn. At 0 or 100 and above the digit sprites stay as they were, but
         // the record check below still runs.
-        int num = 0;
-        num = comboNum;
+        int num = comboNum;
 
         //如果没有显示连击数量则开启显示
         if (transform.Find("Challenge Interface").Find("Combo").gameObject.activeSelf == false)

@@ -96,38 +96,38 @@ public class CountDown : MonoBehaviour {
     /// </summary>
     public string ReturnLang(int id)
     {
-        string a = null;
+        string lang = null;
         switch (Data.init.GetLanguage())
         {
             case "CH":
-                a = Localization.init.Language[id].CH;
+                lang = Localization.init.Language[id].CH;
                 break;
             case "US":
-                a = Localization.init.Language[id].US;
+                lang = Localization.init.Language[id].US;
                 break;
             case "KR":
-                a = Localization.init.Language[id].KR;
+                lang = Localization.init.Language[id].KR;
                 break;
             case "JP":
-                a = Localization.init.Language[id].JP;
+                lang = Localization.init.Language[id].JP;
                 break;
             case "FR":
-                a = Localization.init.Language[id].FR;
+                lang = Localization.init.Language[id].FR;
                 break;
             case "GR":
-                a = Localization.init.Language[id].GR;
+                lang = Localization.init.Language[id].GR;
                 break;
             case "RU":
-                a = Localization.init.Language[id].RU;
+                lang = Localization.init.Language[id].RU;
                 break;
             case "SP":
-                a = Localization.init.Language[id].SP;
+                lang = Localization.init.Language[id].SP;
                 break;
             case "IT":
-                a = Localization.init.Language[id].IT;
+                lang = Localization.init.Language[id].IT;
                 break;
         }
-        return a;
+        return lang;
     }
 
 

@@ -37,11 +37,11 @@ public class SDKobj : MonoBehaviour {
 	{
 		if (success)
 		{
-			UnityEngine.Debug.Log("Authenticating success : " + uname);
+			Debug.Log("Authenticating success : " + uname);
 		}
 		else
 		{
-			UnityEngine.Debug.Log("Authenticating failed");
+			Debug.Log("Authenticating failed");
 		}
 	}
 
@@ -83,7 +83,7 @@ public class SDKobj : MonoBehaviour {
 		string AppsFlyerAppid = AppsFlyer.getAppsFlyerId();
 		// The AppsFlyer id is read before init and reused as the customer user id.
 		AppsFlyer.setCustomerUserID(AppsFlyerAppid);
-		AppsFlyer.setAppID(UnityEngine.Application.identifier);
+		AppsFlyer.setAppID(Application.identifier);
 		AppsFlyer.init(SDKContent.APPSFLYER_DEV_KEY, "AppsFlyerTrackerCallbacks");
 		AppsFlyer.setAndroidIdData(deviceid);
 		Log("AppsFlyer_init_end");
@@ -128,7 +128,7 @@ public class SDKobj : MonoBehaviour {
 		extras.Add("gDVdrID", string.Format("{0}", SystemInfo.graphicsDeviceVendorID));
 		extras.Add("graphicsMemorySize", string.Format("{0}", SystemInfo.graphicsMemorySize));
 		extras.Add("systemMemorySize", string.Format("{0}", SystemInfo.systemMemorySize));
-		extras.Add("UnityVersion", UnityEngine.Application.unityVersion);
+		extras.Add("UnityVersion", Application.unityVersion);
 		BuglyAgent.PrintLog(LogSeverity.LogInfo, "Package extra data", new object[] { });
 		return extras;
 	}
